@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// List without duplicates plus a count that Register and Unregister keep equal to its size.
+/// </summary>
+public class Manager<T> {
+	public List<T> collection;
+	public int numRegistrants;
+
+	public Manager() {
+		collection = new List<T>();
+	}
+
+	public void Destroy() {
+		// Removes the first item until the count reaches zero, then drops the list so later calls
+		// fail.
+		while (numRegistrants > 0) {
+			Unregister(collection[0]);
+		}
+		collection = null;
+	}
+
+	public bool Register(T obj) {
+		// Duplicates are refused and reported as false.
+		if (!collection.Contains(obj)) {
+			collection.Add(obj);
+			numRegistrants++;
+			return true;
+		}
+		return false;
+	}
+
+	public bool Unregister(T obj) {
+		int index = collection.IndexOf(obj);
+		if (index != -1) {
+			collection.RemoveAt(index);
+			numRegistrants--;
+			return true;
+		}
+		return false;
+	}
+
+	public T GetObjectAtIndex(int idx) {
+		return collection[idx];
+	}
+
+	public bool Contains(T obj) {
+		return collection.Contains(obj);
+	}
+}

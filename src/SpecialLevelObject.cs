@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SpecialLevelObject : Collectable
+{
+    public GameObject model;
+    protected GameSceneController sceneController;
+
+    public void Awake()
+    {
+        sceneController = GameObject.FindObjectOfType<GameSceneController>();
+    }
+
+    protected void Update()
+    {
+        // Euler angles are read back and rewritten each frame, adding 360 degrees per second
+        // around Y.
+        Vector3 currentRotation = model.transform.localEulerAngles;
+
+        currentRotation.y += Time.deltaTime * 360;
+
+        model.transform.localEulerAngles = currentRotation;
+    }
+}
