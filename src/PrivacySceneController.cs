@@ -53,7 +53,7 @@ public class PrivacySceneController : SceneController
         }
         else {
             // If the update fails, the bundled page is copied from streaming assets to persistent
-            // storage and shown from there.
+            // storage and shown from there; if that fails too, the error page is shown.
             StartCoroutine(CopyStreamingAssetToPersistent(Application.streamingAssetsPath + "/" + fileName, Application.persistentDataPath + "/" + fileName, DisplayPage));
         }
     }
@@ -88,7 +88,7 @@ public class PrivacySceneController : SceneController
             InitWebView ("file://" + Application.persistentDataPath + "/" + fileName);		
         }
         else {
-            webViewObject.LoadURL ("file://android_asset/error.htm");
+            InitWebView ("file://android_asset/error.htm");
         }
     }
 

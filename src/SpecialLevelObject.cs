@@ -10,6 +10,15 @@ public class SpecialLevelObject : Collectable
         sceneController = GameObject.FindObjectOfType<GameSceneController>();
     }
 
+    protected override void OnCollected()
+    {
+        sceneController.OnCollectSpecialObject();
+        model.transform.SetParent(null);
+        model.SetActive(false);
+        new GameObject("GestureShapeEvent").AddComponent<GestureShapeEvent>().specialObject = model;
+        base.OnCollected();
+    }
+
     protected void Update()
     {
         // Euler angles are read back and rewritten each frame, adding 360 degrees per second

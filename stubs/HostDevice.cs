@@ -1,0 +1,55 @@
+// Stand-in for the device around the Unity player (not its code): the device part of the host-facing API
+// (not part of Unity): locale, permissions, free disk space, dialogue answers, animator states, audio log.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	public static partial class Host
+	{
+		public static string DeviceLocale = "en_US";
+		public static bool PermissionsGranted = true;
+		public static long? FreeDiskBytes = null;
+		public static List<string> AudioPlayed = new List<string>();
+
+		// Answers the pending confirmation dialogue: the reply reaches AndroidNativeMessageReceiver next frame.
+		public static void AnswerDialog(bool ok)
+		{
+			if (!AndroidBridgeDevice.dialoguePending)
+			{
+				Print("[device] no dialogue to answer");
+				return;
+			}
+			AndroidBridgeDevice.dialoguePending = false;
+			Print("[device] dialogue answered " + (ok ? "OK" : "cancel"));
+			AndroidBridgeDevice.Reply("ConfirmDialogueDismissed", ok ? "true" : "false");
+		}
+
+		// Setting the bool `parameter` true or the trigger `parameter` enters `state` on `layer` for `length`
+		// seconds; a null parameter names the default state of that layer.
+		public static void DeclareState(Animator animator, string parameter, string state, float length = 1, int layer = 0)
+		{
+			animator.Declare(parameter, state, length, layer);
+		}
+
+#pragma warning disable CA2255 // hooks the reset of the device state when the assembly loads
+		[ModuleInitializer]
+#pragma warning restore CA2255
+		internal static void HookDevice()
+		{
+			Resetting += ResetDevice;
+		}
+
+		static void ResetDevice()
+		{
+			DeviceLocale = "en_US";
+			PermissionsGranted = true;
+			FreeDiskBytes = null;
+			AudioPlayed.Clear();
+			AndroidBridgeDevice.dialoguePending = false;
+			TouchScreenKeyboard.Reset();
+			UpsightManager.Reset();
+		}
+	}
+}

@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine (not Unity's code): Color, Color32, Gradient and GradientColorKey.
+namespace UnityEngine
+{
+	public struct Color
+	{
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+		public static Color white { get { return new Color(1f, 1f, 1f); } }
+		public static Color red { get { return new Color(1f, 0f, 0f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f); } }
+		public static Color cyan { get { return new Color(0f, 1f, 1f); } }
+
+		public static Color Lerp(Color a, Color b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
+	}
+
+	public struct Color32
+	{
+		public byte r;
+		public byte g;
+		public byte b;
+		public byte a;
+
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+	}
+
+	public struct GradientColorKey
+	{
+		public Color color;
+		public float time;
+
+		public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+	}
+
+	public class Gradient
+	{
+		public GradientColorKey[] colorKeys { get; set; } = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+	}
+}
