@@ -293,31 +293,13 @@ public static class PrefabsLevel
 	}
 
 	/// <summary>
-	/// The static-camera prototype (no game scene uses it): TrackBuilder makes the track's normal mesh and its wider
-	/// touch mesh (a MeshCollider on the TouchCollider layer) from a TrackPath, as its editor tool did; the dog with
-	/// DogControllerStaticCamera steers to where the touch mesh is touched; FollowCamStatic and FadeObstructors ride
-	/// on the camera.
+	/// The static-camera prototype (no game scene uses it): on the camera, TrackBuilder makes the normal mesh and the
+	/// wider touch mesh (a MeshCollider on the TouchCollider layer) from a TrackPath running left to right, as its
+	/// editor tool did; the dog with DogControllerStaticCamera steers to where the touch mesh is touched (U: x,
+	/// V: y); FollowCamStatic keeps the camera behind it and FadeObstructors fades the wall between them.
 	/// </summary>
 	public static void TrackPrototypeScene()
 	{
-		TrackPath path = Build.Add<TrackPath>("TrackPath");
-		path.nodes = new List<TrackWaypoint>();
-		for (int i = 0; i < 6; i++)
-			path.nodes.Add(new TrackWaypoint { origin = new Vector3(0, 0, 8 + 40 * i), angleYaw = 90, distanceLeft = 4, distanceRight = 4 });
-		path.wrapPaths = false;
-		TrackBuilder track = Build.Add<TrackBuilder>("Track");
-		track.pathEditor = path;
-		track.normalMeshName = "TrackNormal";
-		track.samplesPerPoint = 4;
-		track.CreateNormalMesh();
-		TrackBuilder touch = Build.Add<TrackBuilder>("TouchTrack");
-		touch.pathEditor = path;
-		touch.touchMeshName = "TrackTouch";
-		touch.touchMeshSizeIncrease = 2;
-		touch.CreateTouchMesh();
-		touch.gameObject.layer = LayerMask.NameToLayer("TouchCollider");
-		touch.gameObject.AddComponent<MeshCollider>();
-
 		GameObject dog = Build.Object("Dog", null, new Vector3(0, 0, 10));
 		dog.AddComponent<Rigidbody>();
 		GameBuild.Box(dog, new Vector3(1.2f, 1, 2), false);
@@ -330,11 +312,27 @@ public static class PrefabsLevel
 		wall.AddComponent<MeshRenderer>();
 		GameBuild.Box(wall, new Vector3(6, 10, 2), false);
 
-		Camera main = Build.MainCamera("Main Camera", new Vector3(0, 5, -15));
-		main.transform.rotation = Quaternion.Euler(15, 0, 0);
+		Camera main = Build.MainCamera("Main Camera", new Vector3(0, 0, -5));
 		main.gameObject.AddComponent<FollowCamStatic>().dog = dog;
 		FadeObstructors fade = main.gameObject.AddComponent<FadeObstructors>();
 		fade.dog = dog;
 		fade.radius = 2;
+		TrackPath path = Build.Add<TrackPath>("TrackPath", main.transform);
+		path.nodes = new List<TrackWaypoint>();
+		for (int i = 0; i < 5; i++)
+			path.nodes.Add(new TrackWaypoint { origin = new Vector3(-8 + 4 * i, 0, 0), angleRoll = 90, distanceLeft = 4, distanceRight = 4 });
+		path.wrapPaths = false;
+		TrackBuilder track = Build.Add<TrackBuilder>("Track", main.transform, new Vector3(0, 0, 12));
+		track.pathEditor = path;
+		track.normalMeshName = "TrackNormal";
+		track.samplesPerPoint = 4;
+		track.CreateNormalMesh();
+		TrackBuilder touch = Build.Add<TrackBuilder>("TouchTrack", main.transform, new Vector3(0, 0, 12));
+		touch.pathEditor = path;
+		touch.touchMeshName = "TrackTouch";
+		touch.touchMeshSizeIncrease = 2;
+		touch.CreateTouchMesh();
+		touch.gameObject.layer = LayerMask.NameToLayer("TouchCollider");
+		touch.gameObject.AddComponent<MeshCollider>();
 	}
 }

@@ -64,13 +64,19 @@ public static class Player
 	/// </summary>
 	public static void Start(string persistentDataPath = null, bool keepData = false)
 	{
+		string path = Path.GetFullPath(persistentDataPath ?? "example-data");
+		if (keepData)
+			Host.PersistentDataPath = Path.Combine(path, "none"); // Reset deletes the PlayerPrefs file of the data folder
 		Host.Reset();
 		clock.Restart();
-		string path = Path.GetFullPath(persistentDataPath ?? "example-data");
-		if (!keepData && Directory.Exists(path))
-			Directory.Delete(path, true);
-		Directory.CreateDirectory(path);
 		Host.PersistentDataPath = path;
+		if (!keepData)
+		{
+			GameData.ClearGameData(); // closes the game's database connection of an earlier start in this process
+			if (Directory.Exists(path))
+				Directory.Delete(path, true);
+		}
+		Directory.CreateDirectory(path);
 		string server = new Uri(FindFolder(Path.Combine("stubs", "LocaleServer"))).AbsoluteUri;
 		LocalisationManager.ServerUrl = server;
 		PageUpdater.ServerUrl = server;
@@ -101,7 +107,6 @@ public static class Player
 				return;
 			}
 		}
-		Launch();
 		Host.Print("[player] end of script");
 	}
 
@@ -209,13 +214,14 @@ public static class Player
 		Host.Print("[player] traced " + (shape == null || shape.isComplete ? "to the end" : shape.CurrentPercentage.ToString("0") + "%"));
 	}
 
-	/// <summary>What the screen shows of an object: whether it is active, the texts and sprites on it and its active children.</summary>
+	/// <summary>What the screen shows of an object: whether it is active and on screen, the texts and sprites on it and its active children.</summary>
 	public static void Show(string name)
 	{
 		GameObject go = GameObject.Find(name);
-		if (go == null)
+		Vector2? p = go != null ? ScreenPoint(name) : null;
+		if (p == null || p.Value.x < 0 || p.Value.y < 0 || p.Value.x > Host.ScreenWidth || p.Value.y > Host.ScreenHeight)
 		{
-			Host.Print("[show] " + name + ": not shown");
+			Host.Print("[show] " + name + (go == null ? ": not shown" : ": off screen"));
 			return;
 		}
 		Host.Print("[show] " + name + ": shown");

@@ -130,6 +130,9 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient();
 		readonly byte[] data = new byte[0];
 		readonly string failure;
+		// The transfer is read at once but takes a few frames to finish, so its progress can be seen.
+		const int transferFrames = 6;
+		readonly int startFrame = Time.frameCount;
 
 		public WWW(string url)
 		{
@@ -155,9 +158,9 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes => data;
+		public byte[] bytes => failure == null ? data : null;
 		public string error => failure;
-		public bool isDone => true;
-		public float progress => 1;
+		public bool isDone => progress >= 1;
+		public float progress => Math.Min(1f, (Time.frameCount - startFrame) / (float)transferFrames);
 	}
 }
