@@ -1,0 +1,62 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level GameScene builds for Chase (desert skin): which badge segments it lays and how odd levels are mirrored.</summary>
+public class LevelBuildTests
+{
+	/// <summary>Gives that level (0-based) these segments of the example's levels (by prefab name), loads GameScene, returns the built segments.</summary>
+	static Transform[] Build(int level, params string[] segmentNames)
+	{
+		GameObject[] all = Resources.Load<LevelDefinition>("Levels/Level1").levelSegments;
+		Resources.Load<LevelDefinition>("Levels/Level" + (level + 1)).levelSegments = segmentNames.Select(n => all.First(s => s.name == n)).ToArray();
+		ApplicationModel.currentLevel = level;
+		Host.LoadScene("GameScene");
+		Host.Frame();
+		return Object.FindObjectOfType<LevelManager>().levelSegmentParent.Cast<Transform>().ToArray();
+	}
+
+	static BadgeCollectableType[] BadgeSegments(Transform[] segments)
+	{
+		return segments.Select(s => s.GetComponent<BadgeLevelSegment>()).Where(b => b != null).Select(b => b.badgeType).ToArray();
+	}
+
+	static Transform Child(Transform segment, string name)
+	{
+		return segment.Cast<Transform>().Single(c => c.name == name);
+	}
+
+	[Fact]
+	public void BadgeSegmentsTakeThePupsUnlockedTypesInTurnWithoutBoost()
+	{
+		FreshGame.Start(1, Puppy.Chase);
+		const string chooser = "Segment_BadgeChooser";
+		// Chase's badges: BarrelRoll, Boost, Loop, Spin, ForwardRoll; level n unlocks the first n + 1.
+		Assert.Equal(new[] { BadgeCollectableType.BarrelRoll, BadgeCollectableType.BarrelRoll }, BadgeSegments(Build(0, "Segment_Start", chooser, chooser, "Segment_End")));
+		Assert.Equal(new[] { BadgeCollectableType.BarrelRoll, BadgeCollectableType.Loop, BadgeCollectableType.Spin, BadgeCollectableType.BarrelRoll, BadgeCollectableType.Loop },
+			BadgeSegments(Build(3, "Segment_Start", chooser, chooser, chooser, chooser, chooser, "Segment_End")));
+	}
+
+	[Fact]
+	public void OddLevelsMirrorEverySegmentButTheLast()
+	{
+		FreshGame.Start(1, Puppy.Chase);
+		// The wall variant for the other side, so the Vertical1/Vertical3 swap shows.
+		Resources.Load<LevelSkin>("Levels/Skins/DesertSkin").levelObjects.Single(d => d.type.name == "Vertical3").prefabs = new[] { Host.Prefab("OtherWall") };
+
+		// The start segment's scenery stands at x 15 (unflipped) and the wall segment's wall is a Vertical1.
+		Transform[] odd = Build(1, "Segment_Start", "Segment_Wall", "Segment_Start");
+		Transform rock = Child(odd[0], "Rock_desert(Clone)");
+		Assert.Equal(new Vector3(-15, -2, 30), rock.position);
+		Assert.Equal(-1, rock.localScale.x);
+		Assert.NotNull(Child(odd[1], "OtherWall(Clone)"));
+		Assert.Equal(new Vector3(15, -2, odd[2].position.z + 30), Child(odd[2], "Rock_desert(Clone)").position);
+		Assert.Equal(1, Child(odd[2], "Rock_desert(Clone)").localScale.x);
+
+		Transform[] even = Build(2, "Segment_Start", "Segment_Wall", "Segment_End");
+		rock = Child(even[0], "Rock_desert(Clone)");
+		Assert.Equal(new Vector3(15, -2, 30), rock.position);
+		Assert.Equal(1, rock.localScale.x);
+		Assert.NotNull(Child(even[1], "Wall_desert(Clone)"));
+	}
+}

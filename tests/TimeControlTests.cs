@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The global game time the tracing event slows to a stop: animators and particles follow it.</summary>
+public class TimeControlTests
+{
+	Animator dog;
+	ParticleSystem sparkles;
+
+	void Scene()
+	{
+		FreshGame.Start();
+		Host.RegisterScene("Time", () =>
+		{
+			dog = Build.Add<Animator>("Dog");
+			dog.gameObject.AddComponent<AnimatorTimeController>();
+			sparkles = Build.Add<ParticleSystem>("Sparkles");
+			// Sparkles keep a fifth of their speed when time stops.
+			sparkles.gameObject.AddComponent<ParticleSystemTimeController>().minTime = 0.2f;
+		});
+		Host.LoadScene("Time");
+		Host.Frame();
+	}
+
+	[Fact]
+	public void AlmostStoppedTimeSnapsToAFullStopAndNeverRunsBackwards()
+	{
+		Scene();
+		TimeControl.GlobalTime = 0.0005f;
+		Host.Frame();
+		Assert.Equal(0, TimeControl.GlobalTime);
+		Assert.Equal(0, dog.speed);
+		Assert.Equal(0.2f, sparkles.playbackSpeed);
+
+		TimeControl.GlobalTime = 0.5f;
+		Host.Frame();
+		Assert.Equal(0.5f, dog.speed);
+		Assert.Equal(0.5f, sparkles.playbackSpeed);
+
+		TimeControl.GlobalTime = -1;
+		Host.Frame();
+		Assert.Equal(0, TimeControl.GlobalTime);
+		Assert.Equal(0, dog.speed);
+		Assert.Equal(0.2f, sparkles.playbackSpeed);
+	}
+
+	[Fact]
+	public void WhatAppearsWhileTimeIsSlowedStartsSlowedAndFollowsLaterChanges()
+	{
+		Scene();
+		TimeControl.GlobalTime = 0.3f;
+		Host.Run(0.2f);
+		Animator late = new GameObject("Late").AddComponent<Animator>();
+		late.gameObject.AddComponent<AnimatorTimeController>();
+		Assert.Equal(0.3f, late.speed);
+		TimeControl.GlobalTime = 1;
+		Host.Frame();
+		Assert.Equal(1, late.speed);
+		Assert.Equal(1, dog.speed);
+	}
+}
