@@ -114,6 +114,7 @@ public class LocaleDownloaderSceneController : SceneController
             // Polls every 3 seconds, each time in a new coroutine. Polling stops once
             // downloadFailed is cleared.
             yield return new WaitForSeconds (3);
+            if(!downloadFailed) yield break;
             if(Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
             {
                 downloadFailed = false;
