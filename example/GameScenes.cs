@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -36,8 +37,7 @@ public static class GameScenes
 		source.clip = Resources.Load<AudioClip>("Audio/sfx_airpatroller_loop");
 		source.loop = true;
 		source.Play();
-		Camera uiCamera;
-		Transform ui = GameBuild.UI(Vector3.zero, out uiCamera);
+		Transform ui = GameBuild.UI(Vector3.zero, out _);
 
 		Camera main = Build.MainCamera("Main Camera", new Vector3(0, 1, 0));
 		CameraRotation rotation = main.gameObject.AddComponent<CameraRotation>();
@@ -59,7 +59,6 @@ public static class GameScenes
 		PupSelectSceneController controller = Build.Add<PupSelectSceneController>("PupSelectSceneController");
 		controller.panFromTarget = Build.Object("PanFrom", null, new Vector3(10 * Mathf.Sin(20 * Mathf.Deg2Rad), 1, 10 * Mathf.Cos(20 * Mathf.Deg2Rad))).transform;
 		controller.panToTarget = Build.Object("PanTo", null, new Vector3(10 * Mathf.Sin(170 * Mathf.Deg2Rad), 1, 10 * Mathf.Cos(170 * Mathf.Deg2Rad))).transform;
-		controller.camTransitionTarget = Build.Object("CamTransitionTarget", null, new Vector3(0, 3.67f, 1.88f)).transform;
 		controller.panDuration = 3;
 		controller.achievementTargets = GameBuild.Data<AchievementTargets>(AchievementTargetsPath);
 		controller.badgeDataDEBUG = GameBuild.Data<PupLevelBadgeDataAsset>(BadgeDataPath);
@@ -68,9 +67,12 @@ public static class GameScenes
 		controller.spotlight = Build.Add<CameraSpotlight>("Spotlight", null, new Vector3(0, 3, 0));
 		Build.Object("Light", controller.spotlight.transform).AddComponent<MeshRenderer>().material = Resources.Load<Material>("Materials/spotlight");
 		controller.ryder = Build.Object("Ryder", ui, new Vector3(-6, -2, 0));
-		Build.Add<TheJiggler2>("RyderSprite", controller.ryder.transform).rotation = true;
-		controller.pupPad = GameBuild.PupPad(ui, PrefabsPupPad.LevelSelectPath, PrefabsPupPad.AchievementsPath, "PupPad/EndOfLevel_Chase", "PupPad/EndOfLevel_Marshall",
-			"PupPad/EndOfLevel_Rocky", "PupPad/EndOfLevel_Rubble", "PupPad/EndOfLevel_Skye", "PupPad/EndOfLevel_Zuma");
+		TheJiggler2 wobble = Build.Add<TheJiggler2>("RyderSprite", controller.ryder.transform);
+		wobble.rotation = true;
+		wobble.RotSpeed = new Vector3(0, 0, 3);
+		wobble.RotAmplitude = new Vector3(0, 0, 5);
+		// Pad content: 0 level select, 1 achievements, then each pup's level intro (EndOfLevelScreenController).
+		controller.pupPad = GameBuild.PupPad(ui, new[] { PrefabsPupPad.LevelSelectPath, PrefabsPupPad.AchievementsPath }.Concat(GameBuild.EndOfLevelPaths()).ToArray());
 		Build.Add<PupSelectToGameTransition>("PupSelectToGameTransition");
 
 		UINavigateToButton back = Build.Button<UINavigateToButton>("BackButton", ui, new Vector3(-7, 4, 0));
@@ -88,8 +90,7 @@ public static class GameScenes
 	/// <summary>The pad that plays the pup's level intro while GameScene loads behind it.</summary>
 	static void GameLoadingPupPadScene()
 	{
-		Camera uiCamera;
-		Transform ui = GameBuild.UI(Vector3.zero, out uiCamera, true);
+		Transform ui = GameBuild.UI(Vector3.zero, out _, true);
 		Build.Touch();
 		GameLoadingPupPadSceneController controller = Build.Add<GameLoadingPupPadSceneController>("GameLoadingPupPadSceneController");
 		controller.pupPad = GameBuild.PupPad(ui, GameBuild.EndOfLevelPaths());
@@ -192,6 +193,9 @@ public static class GameScenes
 	/// <summary>DataTest on its own (it wipes the database in Awake, then fills it).</summary>
 	static void DataTestScene()
 	{
+		// As after a profile was chosen: DataTest refills the current profile.
+		if (ApplicationModel.CurrentProfile == null)
+			ApplicationModel.CurrentProfile = new UserProfile(1);
 		DataTest test = Build.Add<DataTest>("DataTest");
 		test.achievementTargets = GameBuild.Data<AchievementTargets>(AchievementTargetsPath);
 		test.allBadgeData = GameBuild.Data<PupLevelBadgeDataAsset>(BadgeDataPath);

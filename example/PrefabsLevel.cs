@@ -31,34 +31,24 @@ public static class PrefabsLevel
 		GameBuild.Prefab(GestureShapePaths[0], go => GestureShape(go, Circle(), "shape_circle"), LayerMask.NameToLayer("TouchCollider"));
 		GameBuild.Prefab(GestureShapePaths[1], go => GestureShape(go, Triangle(), "shape_triangle"), LayerMask.NameToLayer("TouchCollider"));
 
-		LevelSkinCollection skins = ScriptableObject.CreateInstance<LevelSkinCollection>();
-		skins.levelSkins = new ResourceScriptableObject[Skins.Length];
+		// The level and skin collections (src/Resources/Levels) name these skins and level definitions by path.
 		for (int i = 0; i < Skins.Length; i++)
 		{
 			Host.RegisterAsset("Levels/Skins/" + Skins[i], Skin(Skins[i]));
-			skins.levelSkins[i] = new ResourceScriptableObject { name = Skins[i], path = "Levels/Skins/" + Skins[i] };
 			GameBuild.Prefab("bone_" + Skins[i], go => { go.AddComponent<ScoreCollectable>(); GameBuild.Box(go, new Vector3(1.5f, 1.5f, 1.5f)); });
 		}
-		Host.RegisterAsset(LevelSkinCollectionPath, skins);
 
-		// Every level: bones and the boost badge, two badge segments (chosen by the level's badge types), the wall,
+		// Every level: bones and the boost badge, four badge segments (chosen by the level's badge types), the wall,
 		// the special object and the end. Odd levels are mirrored by LevelManager.
 		GameObject chooser = BadgeChooser();
-		GameObject[] segments = { StartSegment(), chooser, chooser, WallSegment(), SpecialSegment(), EndSegment() };
-		LevelCollection levels = ScriptableObject.CreateInstance<LevelCollection>();
-		levels.levelDefinitions = new ResourceScriptableObject[5];
+		GameObject[] segments = { StartSegment(), chooser, chooser, chooser, chooser, WallSegment(), SpecialSegment(), EndSegment() };
 		for (int i = 0; i < 5; i++)
 		{
 			LevelDefinition definition = ScriptableObject.CreateInstance<LevelDefinition>();
 			definition.name = "Level" + (i + 1);
 			definition.levelSegments = segments;
 			Host.RegisterAsset("Levels/" + definition.name, definition);
-			levels.levelDefinitions[i] = new ResourceScriptableObject { name = definition.name, path = "Levels/" + definition.name };
 		}
-		levels.pupGoldenBoneLevels = new PupGoldenBoneLevel[GameBuild.Pups.Length];
-		for (int i = 0; i < GameBuild.Pups.Length; i++)
-			levels.pupGoldenBoneLevels[i] = new PupGoldenBoneLevel { pup = GameBuild.Pups[i], levelIndex = i % 5 };
-		Host.RegisterAsset(LevelCollectionPath, levels);
 	}
 
 	/// <summary>

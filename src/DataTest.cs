@@ -17,6 +17,7 @@ public class DataTest : MonoBehaviour {
 	/// </summary>
 	public void Awake() {
 		GameData.ClearGameData();
+		ApplicationModel.CurrentProfile = new UserProfile(ApplicationModel.CurrentProfile.Id);
 		TestAchievement(Puppy.Marshall, 0, 25, true, true);
 	}
 

@@ -97,6 +97,7 @@ public class PupSelectSceneController : SceneController
 	public void DebugData()
 	{
 		GameData.ClearGameData();
+		ApplicationModel.CurrentProfile = new UserProfile(ApplicationModel.CurrentProfile.Id);
 		List<BadgeCollectableType> source = new List<BadgeCollectableType>
 		{
 			BadgeCollectableType.Boost,
