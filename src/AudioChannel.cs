@@ -14,6 +14,7 @@ public class AudioChannel
 	private readonly GameObject owner;
 	private readonly Dictionary<string, AudioQueueManager> queues = new Dictionary<string, AudioQueueManager>();
 	private AudioQueueManager current;
+	private UnityEngine.SceneManagement.Scene startScene;
 	private float volume = 1;
 
 	public AudioChannel(string name, GameObject owner)
@@ -47,6 +48,7 @@ public class AudioChannel
 	public void Play(string id, List<AudioClipData> clips, List<TimedAction> callbacks, int priority, bool loop, bool keepOnSceneLoad)
 	{
 		Stop();
+		startScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 		current = Queue(id);
 		current.CurrentAudioSource.volume = volume;
 		current.Begin(clips, callbacks, priority, loop, keepOnSceneLoad);
@@ -86,9 +88,12 @@ public class AudioChannel
 		}
 	}
 
-	public void OnSceneLoaded()
+	/// <summary>
+	/// Stops what an earlier scene started (a scene's Awake plays before its sceneLoaded), unless kept.
+	/// </summary>
+	public void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene)
 	{
-		if (current != null && !current.keepOnSceneLoad)
+		if (current != null && !current.keepOnSceneLoad && !startScene.Equals(scene))
 		{
 			Stop();
 		}

@@ -239,7 +239,7 @@ public static class AudioManager
 	{
 		foreach (AudioChannel channel in channels.Values)
 		{
-			channel.OnSceneLoaded();
+			channel.OnSceneLoaded(scene);
 		}
 		sceneTrigger = NewSceneTrigger(scene.name);
 		if (temporaryTrigger != null && temporaryTrigger.dropOnSceneLoad)

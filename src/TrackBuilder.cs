@@ -88,7 +88,7 @@ public class TrackBuilder : MonoBehaviour
 
 		// make the mesh by storing vertices and setting a triangle order
 		float minUVX = 0.0f;
-		Vector3 previousCentrePoint = iTween.PointOnPath(rightPoints, 0.0f);
+		Vector3 previousCentrePoint = iTween.PointOnPath(centrePoints, 0.0f);
 		// Builds one more sample than the segment count, so the last sample reaches percentage 1.
 		for (int i = 0; i < points.Count * samplesPerPoint + 1; i++)
 		{

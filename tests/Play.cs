@@ -6,12 +6,25 @@ using Xunit;
 /// <summary>Starts the game afresh as the tests' player and collects what it prints.</summary>
 static class Play
 {
-	/// <summary>A fresh engine, data folder and current profile, nothing loaded yet; frames at that many game seconds per real second (0: as fast as they run).</summary>
+	/// <summary>
+	/// A fresh engine and data folder, nothing loaded yet, and none of the game's static state left over from an earlier
+	/// test (as in a new process); frames at that many game seconds per real second (0: as fast as they run).
+	/// </summary>
 	public static void Reset(float speed = 0)
 	{
+		Host.Output = null;
+		ApplicationModel.CurrentProfile = null;
+		ApplicationModel.CurrentPup = Puppy.NONE;
+		ApplicationModel.currentLevel = 0;
+		ApplicationModel.Score = 0;
+		ApplicationModel.ClearLevelProgress();
+		ApplicationModel.ClearAchievementProgress();
+		_ = ApplicationModel.ShowProgressOnLevelSelectScreen;
+		_ = ApplicationModel.PupSelectToGameTransitionObject;
+		DeviceBackButtonManager.Clear();
+		GestureShapeEvent.gestureEventActive = false;
 		Player.Speed = speed;
 		Player.Start("test-data");
-		ApplicationModel.CurrentProfile = null;
 	}
 
 	/// <summary>Starts afresh and runs the script, frames as fast as they run; returns the printed lines (later ones too).</summary>

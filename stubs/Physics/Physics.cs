@@ -267,7 +267,7 @@ namespace UnityEngine
 				message();
 		}
 
-		/// <summary>Overlap of two world boxes; the normal lies along the axis of least overlap, its sign points from b towards a.</summary>
+		/// <summary>Overlap of two world boxes; the normal lies along the axis of least penetration, its sign points from b towards a.</summary>
 		private static bool Overlap(Bounds a, Bounds b, out int axis, out float sign)
 		{
 			axis = 0;
@@ -275,7 +275,7 @@ namespace UnityEngine
 			float least = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
-				float overlap = Math.Min(a.max[i], b.max[i]) - Math.Max(a.min[i], b.min[i]);
+				float overlap = Math.Min(a.max[i] - b.min[i], b.max[i] - a.min[i]);
 				if (overlap <= 0f)
 					return false;
 				if (overlap < least)
