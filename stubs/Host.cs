@@ -11,19 +11,31 @@ namespace UnityEngine
 	public static partial class Host
 	{
 		public static event Action Resetting;
-		public static Action<string> Output = DefaultOutput;
-		public static string PersistentDataPath = DefaultPersistentDataPath;
-		public static string StreamingAssetsPath = DefaultStreamingAssetsPath;
-		public static string ResourcesPath = DefaultResourcesPath;
-		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int ScreenWidth = 1280, ScreenHeight = 800;
-		public static float DeltaTime = 1 / 30f;
+		public static Action<string> Output;
+		public static string PersistentDataPath, StreamingAssetsPath, ResourcesPath;
+		public static NetworkReachability Reachability;
+		public static int ScreenWidth, ScreenHeight;
+		public static float DeltaTime;
 		// Every exception a game method threw (the player reports it and goes on).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		static string DefaultPersistentDataPath => Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
-		static string DefaultStreamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		static string DefaultResourcesPath => Path.Combine(AppContext.BaseDirectory, "Resources");
+		static Host()
+		{
+			SetDefaults();
+		}
+
+		// The host settings as they are before anything changes them.
+		static void SetDefaults()
+		{
+			Output = DefaultOutput;
+			PersistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
+			StreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+			ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			ScreenWidth = 1280;
+			ScreenHeight = 800;
+			DeltaTime = 1 / 30f;
+		}
 
 		// Application.Quit was called.
 		public static bool Quit { get; internal set; }
@@ -54,14 +66,7 @@ namespace UnityEngine
 			Random.InitState(0);
 			Application.targetFrameRate = -1;
 			Screen.sleepTimeout = SleepTimeout.SystemSetting;
-			Output = DefaultOutput;
-			PersistentDataPath = DefaultPersistentDataPath;
-			StreamingAssetsPath = DefaultStreamingAssetsPath;
-			ResourcesPath = DefaultResourcesPath;
-			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			ScreenWidth = 1280;
-			ScreenHeight = 800;
-			DeltaTime = 1 / 30f;
+			SetDefaults();
 			Exceptions.Clear();
 			Quit = false;
 			Resetting?.Invoke();
@@ -102,9 +107,7 @@ namespace UnityEngine
 		// Runs frames until that much unscaled time has passed or the application quit.
 		public static void Run(float seconds)
 		{
-			double end = Time.unscaledValue + seconds - 1e-6;
-			while (Time.unscaledValue < end && !Quit)
-				Player.Frame();
+			RunUntil(() => false, seconds);
 		}
 
 		// Runs frames until the condition holds (true) or maxSeconds passed or the application quit (false).

@@ -8,9 +8,9 @@ namespace UnityEngine
 {
 	public static partial class Host
 	{
-		public static string DeviceLocale = "en_US";
-		public static bool PermissionsGranted = true;
-		public static long? FreeDiskBytes = null;
+		public static string DeviceLocale;
+		public static bool PermissionsGranted;
+		public static long? FreeDiskBytes;
 		public static List<string> AudioPlayed = new List<string>();
 
 		// Answers the pending confirmation dialogue: the reply reaches AndroidNativeMessageReceiver next frame.
@@ -33,11 +33,12 @@ namespace UnityEngine
 			animator.Declare(parameter, state, length, layer);
 		}
 
-#pragma warning disable CA2255 // hooks the reset of the device state when the assembly loads
+#pragma warning disable CA2255 // sets the device state and hooks its reset when the assembly loads
 		[ModuleInitializer]
 #pragma warning restore CA2255
 		internal static void HookDevice()
 		{
+			ResetDevice();
 			Resetting += ResetDevice;
 		}
 

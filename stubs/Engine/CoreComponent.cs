@@ -33,11 +33,6 @@ namespace UnityEngine
 		{
 			return ownerObject.GetComponentsInChildren<T>();
 		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			ownerObject.SendMessage(methodName, value);
-		}
 	}
 
 	public class Behaviour : Component
@@ -85,11 +80,6 @@ namespace UnityEngine
 		}
 
 		public void StopAllCoroutines()
-		{
-			KillCoroutines();
-		}
-
-		internal void KillCoroutines()
 		{
 			while (runningCoroutines.Count > 0)
 				runningCoroutines[runningCoroutines.Count - 1].Stop();

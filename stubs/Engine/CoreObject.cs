@@ -103,7 +103,7 @@ namespace UnityEngine
 					if (Player.Live(gameObject) && gameObject is T match)
 						found.Add(match);
 			foreach (Component component in Player.components)
-				if (component is T match && !component.isDestroyed && !component.isDying && Player.Live(component.gameObject))
+				if (component is T match && Player.Live(component))
 					found.Add(match);
 			return found.ToArray();
 		}

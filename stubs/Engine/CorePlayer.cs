@@ -33,11 +33,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject gameObject in objects)
-			{
-				gameObject.isDestroyed = true;
-				gameObject.componentList.ForEach(component => component.isDestroyed = true);
-			}
+			objects.ForEach(MarkDestroyed);
 			foreach (Object asset in assets.Values.Concat(loaded.Values))
 				if (!ReferenceEquals(asset, null))
 					asset.isDestroyed = true;
@@ -61,6 +57,11 @@ namespace UnityEngine
 		internal static bool Live(GameObject gameObject)
 		{
 			return !gameObject.isDestroyed && !gameObject.isDying && gameObject.activeInHierarchy && gameObject.SceneHandle != AssetScene;
+		}
+
+		internal static bool Live(Component component)
+		{
+			return !component.isDestroyed && !component.isDying && Live(component.gameObject);
 		}
 
 		// The method a lifecycle message or SendMessage reaches: the most derived one of that name, any access level.
@@ -114,12 +115,12 @@ namespace UnityEngine
 		{
 			if (component.isDestroyed)
 				return;
-			if (!component.hasAwoken && !holding && Live(component.gameObject) && !component.isDying)
+			if (!component.hasAwoken && !holding && Live(component))
 			{
 				component.hasAwoken = true;
 				Send(component, "Awake");
 			}
-			bool live = Live(component.gameObject) && !component.isDying;
+			bool live = Live(component);
 			bool enable = live && component.hasAwoken && (!(component is Behaviour behaviour) || behaviour.enabled);
 			if (enable && !component.enableCalled && !holding)
 			{
@@ -132,7 +133,7 @@ namespace UnityEngine
 				Send(component, "OnDisable");
 			}
 			if (!live && component is MonoBehaviour script)
-				script.KillCoroutines();
+				script.StopAllCoroutines();
 		}
 
 		internal static void Doom(Object target)
@@ -156,11 +157,7 @@ namespace UnityEngine
 						if (component.hasAwoken)
 							Send(component, "OnDestroy");
 				gameObject.transform.parentTransform?.childList.Remove(gameObject.transform);
-				foreach (GameObject g in hierarchy)
-				{
-					g.isDestroyed = true;
-					g.componentList.ForEach(component => component.isDestroyed = true);
-				}
+				hierarchy.ForEach(MarkDestroyed);
 			}
 			else if (target is Component component)
 			{
@@ -178,6 +175,12 @@ namespace UnityEngine
 			}
 			else
 				target.isDestroyed = true;
+		}
+
+		static void MarkDestroyed(GameObject gameObject)
+		{
+			gameObject.isDestroyed = true;
+			gameObject.componentList.ForEach(component => component.isDestroyed = true);
 		}
 
 		static void DestroyDoomed()
@@ -212,8 +215,8 @@ namespace UnityEngine
 				GameObject copy = CloneTree(source, null, map);
 				copy.name = source.name + "(Clone)";
 				copy.sceneHandle = scene.handle;
-				copy.transform.localPositionValue = position ?? source.transform.position;
-				copy.transform.localRotationValue = rotation ?? source.transform.rotation;
+				copy.transform.localPosition = position ?? source.transform.position;
+				copy.transform.localRotation = rotation ?? source.transform.rotation;
 				foreach (KeyValuePair<Object, Object> pair in map.ToArray())
 					if (pair.Key is Component && !(pair.Key is Transform))
 						CopyFields(pair.Key, pair.Value, map, false);
@@ -233,9 +236,9 @@ namespace UnityEngine
 			copy.activeFlag = source.activeFlag;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
-			copy.transform.localPositionValue = source.transform.localPositionValue;
-			copy.transform.localRotationValue = source.transform.localRotationValue;
-			copy.transform.localScaleValue = source.transform.localScaleValue;
+			copy.transform.localPosition = source.transform.localPosition;
+			copy.transform.localRotation = source.transform.localRotation;
+			copy.transform.localScale = source.transform.localScale;
 			if (parent != null)
 			{
 				copy.transform.parentTransform = parent;
@@ -312,11 +315,8 @@ namespace UnityEngine
 		// their Awake/OnEnable wait until it returns.
 		internal static void LoadNow(string name)
 		{
-			if (!builders.TryGetValue(name, out Action builder))
-			{
-				Host.Print("[error] Scene '" + name + "' couldn't be loaded: no builder is registered under that name.");
+			if (!SceneRegistered(name))
 				return;
-			}
 			foreach (GameObject gameObject in objects.ToArray())
 				if (gameObject.transform.parentTransform == null && gameObject.sceneHandle >= 0)
 					DestroyNow(gameObject);
@@ -327,7 +327,7 @@ namespace UnityEngine
 			holding = true;
 			try
 			{
-				builder();
+				builders[name]();
 			}
 			finally
 			{
@@ -336,6 +336,15 @@ namespace UnityEngine
 			foreach (Component component in components.ToArray())
 				Sync(component);
 			SceneManager.RaiseLoaded(scene);
+		}
+
+		// Whether a builder is registered under the name; if not, says so.
+		internal static bool SceneRegistered(string name)
+		{
+			if (builders.ContainsKey(name))
+				return true;
+			Host.Print("[error] Scene '" + name + "' couldn't be loaded: no builder is registered under that name.");
+			return false;
 		}
 
 		static void ProcessLoads()
@@ -380,11 +389,7 @@ namespace UnityEngine
 		{
 			foreach (Component component in components.ToArray())
 				if (component.hasStarted && component.enableCalled && !component.isDestroyed)
-				{
-					MethodInfo method = Method(component.GetType(), message, 0);
-					if (method != null)
-						Invoke(component, method);
-				}
+					Send(component, message);
 		}
 
 		static void StepCoroutines(bool endOfFrame)

@@ -49,11 +49,8 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			if (!Player.builders.ContainsKey(sceneName))
-			{
-				Host.Print("[error] Scene '" + sceneName + "' couldn't be loaded: no builder is registered under that name.");
+			if (!Player.SceneRegistered(sceneName))
 				return null;
-			}
 			AsyncOperation operation = new AsyncOperation { sceneName = sceneName, requestFrame = Time.frameCount };
 			Player.asyncLoads.Add(operation);
 			return operation;

@@ -11,28 +11,27 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double timeValue, unscaledValue;
-		static float frameDelta, unscaledFrameDelta;
-		static int frames;
+		static float frameDelta;
 
 		public static float deltaTime => Player.inFixedStep ? Player.FixedStep : frameDelta;
 		public static float timeScale { get; set; } = 1;
-		public static float unscaledDeltaTime => unscaledFrameDelta;
-		internal static int frameCount => frames;
+		public static float unscaledDeltaTime { get; private set; }
+		internal static int frameCount { get; private set; }
 
 		internal static void BeginFrame()
 		{
-			frames++;
-			unscaledFrameDelta = Host.DeltaTime;
+			frameCount++;
+			unscaledDeltaTime = Host.DeltaTime;
 			frameDelta = Host.DeltaTime * timeScale;
-			unscaledValue += unscaledFrameDelta;
+			unscaledValue += unscaledDeltaTime;
 			timeValue += frameDelta;
 		}
 
 		internal static void Reset()
 		{
 			timeValue = unscaledValue = 0;
-			frameDelta = unscaledFrameDelta = 0;
-			frames = 0;
+			frameDelta = unscaledDeltaTime = 0;
+			frameCount = 0;
 			timeScale = 1;
 		}
 	}

@@ -9,9 +9,6 @@ namespace UnityEngine
 	{
 		internal Transform parentTransform;
 		internal readonly List<Transform> childList = new List<Transform>();
-		internal Vector3 localPositionValue;
-		internal Quaternion localRotationValue = Quaternion.identity;
-		internal Vector3 localScaleValue = Vector3.one;
 
 		internal Transform()
 		{
@@ -54,45 +51,31 @@ namespace UnityEngine
 			{
 				position = worldPosition;
 				rotation = worldRotation;
-				localScaleValue = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
+				localScale = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
 			}
 			Player.Sync(gameObject);
 		}
 
-		public Vector3 localPosition
-		{
-			get { return localPositionValue; }
-			set { localPositionValue = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return localRotationValue; }
-			set { localRotationValue = value; }
-		}
-
-		public Vector3 localScale
-		{
-			get { return localScaleValue; }
-			set { localScaleValue = value; }
-		}
+		public Vector3 localPosition { get; set; }
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Vector3 localEulerAngles
 		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
 		{
-			get { return parentTransform == null ? localPositionValue : parentTransform.TransformPoint(localPositionValue); }
-			set { localPositionValue = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
 		{
-			get { return parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue; }
-			set { localRotationValue = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles
@@ -101,19 +84,19 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 lossyScale => parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
+		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
-			Vector3 inParent = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, position);
+			Vector3 inParent = localPosition + localRotation * Vector3.Scale(localScale, position);
 			return parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 inParent = parentTransform == null ? position : parentTransform.InverseTransformPoint(position);
-			return Divide(Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue), localScaleValue);
+			return Divide(Quaternion.Inverse(localRotation) * (inParent - localPosition), localScale);
 		}
 
 		public void Translate(float x, float y, float z)

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): Ray, Bounds, Plane and GeometryUtility (frustum test).
+using System;
+
 namespace UnityEngine
 {
 	public struct Ray
@@ -20,6 +22,18 @@ namespace UnityEngine
 		public Vector3 extents { get { return size * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
+
+		/// <summary>The smallest box around the points (there is at least one).</summary>
+		internal static Bounds Around(Vector3[] points)
+		{
+			Vector3 min = points[0], max = points[0];
+			foreach (Vector3 p in points)
+			{
+				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+			}
+			return new Bounds((min + max) * 0.5f, max - min);
+		}
 	}
 
 	public struct Plane

@@ -85,23 +85,6 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion rotation) { return new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w); }
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			if (dot < 0f) { dot = -dot; b = new Quaternion(-b.x, -b.y, -b.z, -b.w); }
-			float wa = 1f - t, wb = t;
-			if (dot < 0.9995f)
-			{
-				double angle = Math.Acos(dot), sin = Math.Sin(angle);
-				wa = (float)(Math.Sin((1 - t) * angle) / sin);
-				wb = (float)(Math.Sin(t * angle) / sin);
-			}
-			Quaternion q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-			float length = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
-		}
-
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
 			return new Quaternion(

@@ -1,19 +1,13 @@
 // Stand-in for the Unity engine's Java bridge and the Android device (not their code): AndroidJavaClass
-// dispatches CallStatic to a device stand-in registered for the Java class name. The only one is the game's
-// native bridge; it answers from host settings and replies like UnitySendMessage (next frame).
+// dispatches CallStatic to the device stand-in for the Java class name. The only one is the game's native
+// bridge; it answers from host settings and replies like UnitySendMessage (next frame).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
 	public class AndroidJavaClass
 	{
-		static readonly Dictionary<string, Func<string, object[], object>> devices = new Dictionary<string, Func<string, object[], object>>
-		{
-			{ AndroidBridgeDevice.ClassName, AndroidBridgeDevice.Call }
-		};
-
 		readonly string className;
 
 		public AndroidJavaClass(string className)
@@ -23,9 +17,9 @@ namespace UnityEngine
 
 		object Dispatch(string methodName, object[] args)
 		{
-			if (devices.TryGetValue(className, out Func<string, object[], object> device))
+			if (className == AndroidBridgeDevice.ClassName)
 			{
-				return device(methodName, args);
+				return AndroidBridgeDevice.Call(methodName, args);
 			}
 			Host.Print("[device] no Java class " + className);
 			return null;

@@ -38,8 +38,7 @@ namespace UnityEngine
 		}
 
 		List<Rule> rules = new List<Rule>();
-		List<Layer> layers;
-		Dictionary<string, object> parameters;
+		List<Layer> layers = new List<Layer>();
 
 		public float speed { get; set; } = 1f;
 
@@ -50,7 +49,6 @@ namespace UnityEngine
 
 		Layer GetLayer(int index)
 		{
-			layers ??= new List<Layer>();
 			while (layers.Count <= index)
 			{
 				Layer layer = new Layer { name = layers.Count == 0 ? "Base Layer" : null };
@@ -89,10 +87,6 @@ namespace UnityEngine
 
 		void Update()
 		{
-			if (layers == null)
-			{
-				return;
-			}
 			for (int i = 0; i < layers.Count; i++)
 			{
 				Layer layer = layers[i];
@@ -121,29 +115,15 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value)
 		{
-			parameters ??= new Dictionary<string, object>();
-			parameters[name] = value;
 			if (value)
 			{
 				EnterFor(name, false);
 			}
 		}
 
-		public bool GetBool(string name)
-		{
-			return parameters != null && parameters.TryGetValue(name, out object value) && value is bool b && b;
-		}
-
+		// No declared state depends on a float parameter.
 		public void SetFloat(string name, float value)
 		{
-			parameters ??= new Dictionary<string, object>();
-			parameters[name] = value;
-		}
-
-		public void SetInteger(string name, int value)
-		{
-			parameters ??= new Dictionary<string, object>();
-			parameters[name] = value;
 		}
 
 		public int GetLayerIndex(string layerName)

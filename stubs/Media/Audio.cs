@@ -6,12 +6,7 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get; private set; } = 1f;
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
-		}
+		public float length { get; } = 1f;
 	}
 
 	public class AudioSource : Behaviour

@@ -16,17 +16,19 @@ namespace UnityEngine
 
 		public void Play(bool withChildren = true)
 		{
-			foreach (ParticleSystem system in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
-			{
-				system.isPlaying = true;
-			}
+			SetPlaying(true, withChildren);
 		}
 
 		public void Stop(bool withChildren = true)
 		{
+			SetPlaying(false, withChildren);
+		}
+
+		void SetPlaying(bool playing, bool withChildren)
+		{
 			foreach (ParticleSystem system in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
 			{
-				system.isPlaying = false;
+				system.isPlaying = playing;
 			}
 		}
 	}

@@ -14,15 +14,11 @@ namespace UnityEngine
 			{
 				Physics.Affine affine = new Physics.Affine(transform);
 				Bounds box = LocalBox();
-				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+				Vector3 e = box.extents;
+				Vector3[] corners = new Vector3[8];
 				for (int i = 0; i < 8; i++)
-				{
-					Vector3 e = box.extents;
-					Vector3 corner = affine.Point(box.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
-					min = new Vector3(Mathf.Min(min.x, corner.x), Mathf.Min(min.y, corner.y), Mathf.Min(min.z, corner.z));
-					max = new Vector3(Mathf.Max(max.x, corner.x), Mathf.Max(max.y, corner.y), Mathf.Max(max.z, corner.z));
-				}
-				return new Bounds((min + max) * 0.5f, max - min);
+					corners[i] = affine.Point(box.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
+				return Bounds.Around(corners);
 			}
 		}
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
 		public Vector3 normal { get; internal set; }
 	}
 
@@ -133,7 +132,7 @@ namespace UnityEngine
 				if (near > enter)
 				{
 					enter = near;
-					enterNormal = new Vector3(i == 0 ? 1f : 0f, i == 1 ? 1f : 0f, i == 2 ? 1f : 0f) * -Math.Sign(localDirection[i]);
+					enterNormal = Axis(i, -Math.Sign(localDirection[i]));
 				}
 				exit = Math.Min(exit, far);
 			}
@@ -252,7 +251,7 @@ namespace UnityEngine
 					else if (!contact.trigger)
 					{
 						string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
-						messages.Add(() => { Collide(contact.firstReceiver, message, contact.first, contact.second, axis, sign); Collide(contact.secondReceiver, message, contact.second, contact.first, axis, -sign); });
+						messages.Add(() => { Collide(contact.firstReceiver, message, contact.first, Axis(axis, sign)); Collide(contact.secondReceiver, message, contact.second, Axis(axis, -sign)); });
 					}
 				}
 			}
@@ -295,10 +294,15 @@ namespace UnityEngine
 				receiver.SendMessage("OnTriggerEnter", other);
 		}
 
-		private static void Collide(GameObject receiver, string message, Collider self, Collider other, int axis, float sign)
+		private static void Collide(GameObject receiver, string message, Collider self, Vector3 normal)
 		{
-			Vector3 normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
-			receiver.SendMessage(message, new Collision(new[] { new ContactPoint { thisCollider = self, otherCollider = other, normal = normal } }));
+			receiver.SendMessage(message, new Collision(new[] { new ContactPoint { thisCollider = self, normal = normal } }));
+		}
+
+		/// <summary>The world axis of that index (0 x, 1 y, 2 z), of that length.</summary>
+		private static Vector3 Axis(int index, float length)
+		{
+			return new Vector3(index == 0 ? length : 0f, index == 1 ? length : 0f, index == 2 ? length : 0f);
 		}
 
 		#endregion

@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): meshes, renderers, materials, textures and the other drawing
 // types. Nothing is drawn: they only keep what the game reads back.
-using System;
-
 namespace UnityEngine
 {
 	public class Mesh : Object
@@ -28,15 +26,7 @@ namespace UnityEngine
 		/// <summary>Local-space box around the vertices.</summary>
 		internal Bounds LocalBounds()
 		{
-			if (meshVertices.Length == 0)
-				return new Bounds(Vector3.zero, Vector3.zero);
-			Vector3 min = meshVertices[0], max = meshVertices[0];
-			foreach (Vector3 v in meshVertices)
-			{
-				min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-				max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
-			}
-			return new Bounds((min + max) * 0.5f, max - min);
+			return meshVertices.Length == 0 ? new Bounds(Vector3.zero, Vector3.zero) : Bounds.Around(meshVertices);
 		}
 	}
 

@@ -57,8 +57,7 @@ public class iTween : MonoBehaviour
 	{
 		foreach (iTween tween in target.GetComponents<iTween>())
 		{
-			tween.finished = true;
-			Destroy(tween);
+			tween.Finish();
 		}
 	}
 
@@ -141,8 +140,7 @@ public class iTween : MonoBehaviour
 		Callback("onupdate", kind == Kind.Value ? value : args["onupdateparams"]);
 		if (t >= 1f && !finished)
 		{
-			finished = true;
-			Destroy(this);
+			Finish();
 			Callback("oncomplete", args["oncompleteparams"]);
 		}
 	}
@@ -155,8 +153,7 @@ public class iTween : MonoBehaviour
 		{
 			if (other != this && other.started && !other.finished && other.kind == kind)
 			{
-				other.finished = true;
-				Destroy(other);
+				other.Finish();
 			}
 		}
 		switch (kind)
@@ -202,6 +199,12 @@ public class iTween : MonoBehaviour
 				}
 				break;
 		}
+	}
+
+	void Finish()
+	{
+		finished = true;
+		Destroy(this);
 	}
 
 	void AddFade(Func<Color> get, Action<Color> set)
