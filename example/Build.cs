@@ -42,6 +42,14 @@ public static class Build
 		return go;
 	}
 
+	/// <summary>A new object on the UI layer.</summary>
+	public static GameObject UIObject(string name, Transform parent = null, Vector3 position = default)
+	{
+		GameObject go = Object(name, parent, position);
+		go.layer = UILayer;
+		return go;
+	}
+
 	/// <summary>A new object with one component, which is returned.</summary>
 	public static T Add<T>(string name, Transform parent = null, Vector3 position = default) where T : Component
 	{
@@ -83,8 +91,7 @@ public static class Build
 	/// <summary>A 2D button on the UI layer: a BoxCollider2D of the given size and the button component T.</summary>
 	public static T Button<T>(string name, Transform parent = null, Vector3 position = default, float width = 2, float height = 1) where T : Component
 	{
-		GameObject go = Object(name, parent, position);
-		go.layer = UILayer;
+		GameObject go = UIObject(name, parent, position);
 		go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
 		return go.AddComponent<T>();
 	}
@@ -92,8 +99,7 @@ public static class Build
 	/// <summary>A button with a 3D BoxCollider on the UI layer (for code that takes Collider, not Collider2D).</summary>
 	public static T Button3D<T>(string name, Transform parent = null, Vector3 position = default, float width = 2, float height = 1) where T : Component
 	{
-		GameObject go = Object(name, parent, position);
-		go.layer = UILayer;
+		GameObject go = UIObject(name, parent, position);
 		go.AddComponent<BoxCollider>().size = new Vector3(width, height, 0.1f);
 		return go.AddComponent<T>();
 	}
@@ -135,8 +141,7 @@ public static class Build
 	/// <summary>A UIPopupPanel on the UI layer; its BoxCollider gives the height it slides by when hidden.</summary>
 	public static UIPopupPanel Panel(string name, Transform parent = null, Vector3 position = default, float width = 8, float height = 6, bool hideOnAwake = false, bool deactivateOnHide = false)
 	{
-		GameObject go = Object(name, parent, position);
-		go.layer = UILayer;
+		GameObject go = UIObject(name, parent, position);
 		go.AddComponent<BoxCollider>().size = new Vector3(width, height, 0.1f);
 		UIPopupPanel panel = go.AddComponent<UIPopupPanel>();
 		panel.hideOnAwake = hideOnAwake;
@@ -170,15 +175,5 @@ public static class Build
 			Host.DeclareState(animator, s.parameter, s.state, s.length);
 		}
 		return animator;
-	}
-
-	/// <summary>Puts go and all its children on a layer.</summary>
-	public static void Layer(GameObject go, int layer)
-	{
-		go.layer = layer;
-		foreach (Transform child in go.transform)
-		{
-			Layer(child.gameObject, layer);
-		}
 	}
 }

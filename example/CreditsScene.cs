@@ -8,9 +8,6 @@ public static class CreditsScene
 {
 	public static void Make()
 	{
-		Build.UICamera(main: true);
-		Build.Touch();
-		Build.MenuMusic();
 		Build.Add<CreditsSceneController>("CreditsSceneController");
 		NamesGenerator names = Build.Add<NamesGenerator>("NamesGenerator");
 		names.namesAsset = Resources.Load<TextAsset>("Data/Credits");

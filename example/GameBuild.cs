@@ -14,9 +14,7 @@ public static class GameBuild
 	/// <summary>A prefab asset built by build and registered under its Resources path.</summary>
 	public static GameObject Prefab(string path, Action<GameObject> build, int layer = 0)
 	{
-		GameObject go = Host.Prefab(path.Substring(path.LastIndexOf('/') + 1));
-		go.layer = layer;
-		build(go);
+		GameObject go = Asset(path.Substring(path.LastIndexOf('/') + 1), build, layer);
 		Host.RegisterAsset(path, go);
 		return go;
 	}
@@ -121,8 +119,7 @@ public static class GameBuild
 	{
 		camera = Build.UICamera(main: main);
 		camera.transform.position = offset + new Vector3(0, 0, -10);
-		GameObject root = Build.Object("UI", null, offset);
-		root.layer = Build.UILayer;
+		GameObject root = Build.UIObject("UI", null, offset);
 		return root.transform;
 	}
 

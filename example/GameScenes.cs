@@ -57,8 +57,8 @@ public static class GameScenes
 		}
 
 		PupSelectSceneController controller = Build.Add<PupSelectSceneController>("PupSelectSceneController");
-		controller.panFromTarget = Build.Object("PanFrom", null, new Vector3(10 * Mathf.Sin(20 * Mathf.Deg2Rad), 1, 10 * Mathf.Cos(20 * Mathf.Deg2Rad))).transform;
-		controller.panToTarget = Build.Object("PanTo", null, new Vector3(10 * Mathf.Sin(170 * Mathf.Deg2Rad), 1, 10 * Mathf.Cos(170 * Mathf.Deg2Rad))).transform;
+		controller.panFromTarget = PanTarget("PanFrom", rotation.startAngle);
+		controller.panToTarget = PanTarget("PanTo", rotation.endAngle);
 		controller.panDuration = 3;
 		controller.achievementTargets = GameBuild.Data<AchievementTargets>(AchievementTargetsPath);
 		controller.badgeDataDEBUG = GameBuild.Data<PupLevelBadgeDataAsset>(BadgeDataPath);
@@ -85,6 +85,12 @@ public static class GameScenes
 		Build.Back("scene_back", back.ExecuteButtonAction);
 		Build.Back("level_select_back", () => Call<LevelSelectController>(c => c.OnBackClicked()));
 		Build.Back("achievements_back", () => Call<AchievementScreenController>(c => c.OnBackClicked()));
+	}
+
+	/// <summary>A point 1 up and 10 out from the camera at a CameraRotation angle (degrees).</summary>
+	static Transform PanTarget(string name, float angle)
+	{
+		return Build.Object(name, null, new Vector3(10 * Mathf.Sin(angle * Mathf.Deg2Rad), 1, 10 * Mathf.Cos(angle * Mathf.Deg2Rad))).transform;
 	}
 
 	/// <summary>The pad that plays the pup's level intro while GameScene loads behind it.</summary>

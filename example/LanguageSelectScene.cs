@@ -9,9 +9,6 @@ public static class LanguageSelectScene
 {
 	public static void Make()
 	{
-		Build.UICamera(main: true);
-		Build.Touch();
-		Build.MenuMusic();
 		LanguageSelectSceneController controller = Build.Add<LanguageSelectSceneController>("LanguageSelectSceneController");
 
 		controller.languageModal = Build.Panel("LanguageModal", null, Vector3.zero, 14, 7);

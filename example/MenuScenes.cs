@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -13,14 +14,36 @@ public static class MenuScenes
 	{
 		// One clip asset, so a second PersistentMenuMusic sees the same clip and yields.
 		Host.RegisterAsset(Build.MenuMusicPath, Resources.Load<AudioClip>(Build.MenuMusicPath));
-		Build.Scene("InitialisationScene", InitialisationScene.Make);
-		Build.Scene("DefaultLoadingScene", DefaultLoadingScene.Make);
-		Build.Scene("PupPadLoadingScene", PupPadLoadingScene.Make);
-		Build.Scene("TitleScene", TitleScene.Make);
-		Build.Scene("LanguageSelectScene", LanguageSelectScene.Make);
-		Build.Scene("PrivacyScene", PrivacyScene.Make);
-		Build.Scene("ProfileSelectScene", ProfileSelectScene.Make);
-		Build.Scene("CreditsScene", CreditsScene.Make);
+		// InitialisationScene: its controller asks for the permissions, then sets up and loads TitleScene.
+		Menu("InitialisationScene", false, () => Build.Add<InitialisationSceneController>("InitialisationSceneController"));
+		// The loading scenes: a LoadingSceneController loads SceneManager.LevelToLoad, with the locale first when asked.
+		Menu("DefaultLoadingScene", false, LoadingScene);
+		Menu("PupPadLoadingScene", false, LoadingScene);
+		Menu("TitleScene", false, TitleScene.Make);
+		Menu("LanguageSelectScene", true, LanguageSelectScene.Make);
+		Menu("PrivacyScene", true, PrivacyScene.Make);
+		Menu("ProfileSelectScene", true, ProfileSelectScene.Make);
+		Menu("CreditsScene", true, CreditsScene.Make);
+	}
+
+	/// <summary>Registers a menu scene: the main UI camera, the TouchController and (with music) the menu music, then what make adds.</summary>
+	static void Menu(string name, bool music, Action make)
+	{
+		Build.Scene(name, delegate
+		{
+			Build.UICamera(main: true);
+			Build.Touch();
+			if (music)
+			{
+				Build.MenuMusic();
+			}
+			make();
+		});
+	}
+
+	static void LoadingScene()
+	{
+		Build.Add<LoadingSceneController>("LoadingSceneController");
 	}
 
 	/// <summary>

@@ -217,13 +217,19 @@ public static class PrefabsLevel
 		return Segment<LevelSegment>("Segment_Start", 70, segment =>
 		{
 			Bones(segment.transform, "Bones", 20, 56, 10);
-			BoostBadgeCollectable boost = Build.Add<BoostBadgeCollectable>("BoostBadge", segment.transform, new Vector3(0, 0, 64));
-			boost.badgeType = BadgeCollectableType.Boost;
-			boost.model = Build.Object("Model", boost.transform);
-			GameBuild.Box(boost.gameObject, new Vector3(3, 3, 1));
+			Badge<BoostBadgeCollectable>("BoostBadge", segment.transform, BadgeCollectableType.Boost, 64);
 			Placeholder(segment.transform, "Environment", new Vector3(15, -2, 30));
 			Placeholder(segment.transform, "Floating1", new Vector3(-15, 5, 30));
 		});
+	}
+
+	/// <summary>A badge of the given type on the segment's centre line at distance z, with its model and trigger box.</summary>
+	static void Badge<T>(string name, Transform segment, BadgeCollectableType type, float z) where T : BadgeCollectable
+	{
+		T badge = Build.Add<T>(name, segment, new Vector3(0, 0, z));
+		badge.badgeType = type;
+		badge.model = Build.Object("Model", badge.transform);
+		GameBuild.Box(badge.gameObject, new Vector3(3, 3, 1));
 	}
 
 	/// <summary>Chooses, by badge type, one of the badge segments (a badge in the middle of the path).</summary>
@@ -238,10 +244,7 @@ public static class PrefabsLevel
 				segments = new[] { Segment<BadgeLevelSegment>("Segment_Badge_" + type, 40, segment =>
 				{
 					segment.badgeType = type;
-					BadgeCollectable badge = Build.Add<BadgeCollectable>("Badge_" + type, segment.transform, new Vector3(0, 0, 20));
-					badge.badgeType = type;
-					badge.model = Build.Object("Model", badge.transform);
-					GameBuild.Box(badge.gameObject, new Vector3(3, 3, 1));
+					Badge<BadgeCollectable>("Badge_" + type, segment.transform, type, 20);
 				}).GetComponent<BadgeLevelSegment>() }
 			});
 		});

@@ -8,9 +8,6 @@ public static class PrivacyScene
 {
 	public static void Make()
 	{
-		Build.UICamera(main: true);
-		Build.Touch();
-		Build.MenuMusic();
 		PrivacySceneController privacy = Build.Add<PrivacySceneController>("PrivacySceneController");
 		privacy.title = Build.Localised("Title", "privacy_title", null, new Vector3(0, 4.3f, 0));
 		privacy.webViewBounds = Build.Add<BoxCollider>("WebViewBounds", null, new Vector3(0, -0.5f, 1));

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,9 +10,6 @@ public static class ProfileSelectScene
 {
 	public static void Make()
 	{
-		Build.UICamera(main: true);
-		Build.Touch();
-		Build.MenuMusic();
 		ProfileSelectSceneController profiles = Build.Add<ProfileSelectSceneController>("ProfileSelectSceneController");
 
 		profiles.profileButtons = new ProfileSelectButton[3];
@@ -36,18 +34,11 @@ public static class ProfileSelectScene
 		profiles.deleteButton = Build.Button("DeleteButton", profiles.OnDeleteProfilePressed, null, new Vector3(-6, -3, 0), 2.5f, 1.5f).gameObject;
 		profiles.deleteButton.AddComponent<ButtonAnimation>();
 
-		profiles.createPopup = Build.Object("CreatePopup", null, new Vector3(0, -3.5f, -2));
-		profiles.createPopup.layer = Build.UILayer;
-		Build.Button("CreateYesButton", profiles.OnConfirmCreateProfile, profiles.createPopup.transform, new Vector3(-2, 0, 0));
-		Build.Button("CreateNoButton", profiles.OnCancelCreateProfile, profiles.createPopup.transform, new Vector3(2, 0, 0));
-		profiles.deletePopup = Build.Object("DeletePopup", null, new Vector3(0, -3.5f, -2));
-		profiles.deletePopup.layer = Build.UILayer;
-		Build.Button("DeleteYesButton", profiles.OnConfirmDeleteProfile, profiles.deletePopup.transform, new Vector3(-2, 0, 0));
-		Build.Button("DeleteNoButton", profiles.OnCancelDeleteProfile, profiles.deletePopup.transform, new Vector3(2, 0, 0));
+		profiles.createPopup = YesNoPopup("Create", profiles.OnConfirmCreateProfile, profiles.OnCancelCreateProfile);
+		profiles.deletePopup = YesNoPopup("Delete", profiles.OnConfirmDeleteProfile, profiles.OnCancelDeleteProfile);
 
 		Build.Button("PrivacyButton", () => profiles.ShowPrivacyOverlay(true), null, new Vector3(-6, 4, 0));
-		profiles.privacyOverlay = Build.Object("PrivacyOverlay", null, new Vector3(0, 4, -2));
-		profiles.privacyOverlay.layer = Build.UILayer;
+		profiles.privacyOverlay = Build.UIObject("PrivacyOverlay", null, new Vector3(0, 4, -2));
 		profiles.closeButton = Build.Button("PrivacyCloseButton", () => profiles.ShowPrivacyOverlay(false), profiles.privacyOverlay.transform, new Vector3(6, 0, 0)).GetComponent<Collider2D>();
 		profiles.closeButton.enabled = false;
 		Build.Button("EulaButton", profiles.OpenEulaScene, profiles.privacyOverlay.transform, new Vector3(-2.5f, 0, 0));
@@ -57,5 +48,14 @@ public static class ProfileSelectScene
 		Build.Back("create_back", profiles.OnCancelCreateProfile);
 		Build.Back("delete_back", profiles.OnCancelDeleteProfile);
 		Build.Back("privacy_back", () => profiles.ShowPrivacyOverlay(false));
+	}
+
+	/// <summary>A popup at the foot of the screen with a yes and a no button: name + "Popup", "YesButton", "NoButton".</summary>
+	static GameObject YesNoPopup(string name, Action yes, Action no)
+	{
+		GameObject popup = Build.UIObject(name + "Popup", null, new Vector3(0, -3.5f, -2));
+		Build.Button(name + "YesButton", yes, popup.transform, new Vector3(-2, 0, 0));
+		Build.Button(name + "NoButton", no, popup.transform, new Vector3(2, 0, 0));
+		return popup;
 	}
 }

@@ -218,7 +218,7 @@ public static class Player
 	public static void Show(string name)
 	{
 		GameObject go = GameObject.Find(name);
-		Vector2? p = go != null ? ScreenPoint(name) : null;
+		Vector2? p = go != null ? ScreenPoint(go) : null;
 		if (p == null || p.Value.x < 0 || p.Value.y < 0 || p.Value.x > Host.ScreenWidth || p.Value.y > Host.ScreenHeight)
 		{
 			Host.Print("[show] " + name + (go == null ? ": not shown" : ": off screen"));
@@ -231,7 +231,7 @@ public static class Player
 			Host.Print("[show]   " + sprite.gameObject.name + ": sprite " + sprite.CurrentSprite.name);
 	}
 
-	/// <summary>"x,y" in pixels, or the screen point of the active object of that name through the camera that renders its layer.</summary>
+	/// <summary>"x,y" in pixels, or the screen point of the active object of that name.</summary>
 	public static Vector2? ScreenPoint(string target)
 	{
 		string[] xy = target.Split(',');
@@ -244,6 +244,12 @@ public static class Player
 			Host.Print("[player] no active object " + target);
 			return null;
 		}
+		return ScreenPoint(go);
+	}
+
+	/// <summary>The screen point of go through the camera that renders its layer.</summary>
+	static Vector2 ScreenPoint(GameObject go)
+	{
 		Camera cam = Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth).FirstOrDefault();
 		Vector3 p = (cam != null ? cam : Camera.main).WorldToScreenPoint(go.transform.position);
 		return new Vector2(p.x, p.y);

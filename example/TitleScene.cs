@@ -8,8 +8,6 @@ public static class TitleScene
 {
 	public static void Make()
 	{
-		Build.UICamera(main: true);
-		Build.Touch();
 		TitleSceneController title = Build.Add<TitleSceneController>("TitleSceneController");
 
 		UIPopupPanel modal = Build.Panel("DownloadModal", null, Vector3.zero, 8, 5, hideOnAwake: true);
@@ -26,16 +24,14 @@ public static class TitleScene
 			Build.Button("MoreButton", title.OnMoreNickPressed, null, new Vector3(6, -4, 0)).gameObject
 		};
 
-		title.parentsOverlay = Build.Object("ParentsOverlay", null, new Vector3(0, 0, -2));
-		title.parentsOverlay.layer = Build.UILayer;
+		title.parentsOverlay = Build.UIObject("ParentsOverlay", null, new Vector3(0, 0, -2));
 		Build.Button("ParentsCloseButton", () => title.ShowParentsOverlay(false), title.parentsOverlay.transform, new Vector3(3, 2, 0));
 		UINavigateToButton credits = Build.Button<UINavigateToButton>("CreditsButton", title.parentsOverlay.transform, new Vector3(-3, 2, 0));
 		credits.navigateToScene = "CreditsScene";
 		credits.useSceneLoader = true;
 		title.parentsOverlay.SetActive(false);
 
-		title.privacyOverlay = Build.Object("PrivacyOverlay", null, new Vector3(0, 0, -2));
-		title.privacyOverlay.layer = Build.UILayer;
+		title.privacyOverlay = Build.UIObject("PrivacyOverlay", null, new Vector3(0, 0, -2));
 		title.closeButton = Build.Button("PrivacyCloseButton", () => title.ShowPrivacyOverlay(false), title.privacyOverlay.transform, new Vector3(3, 2, 0)).GetComponent<Collider2D>();
 		title.closeButton.enabled = false;
 		Build.Button("EulaButton", title.OpenEulaScene, title.privacyOverlay.transform, new Vector3(-3, 2, 0));
