@@ -24,6 +24,8 @@ public static class MenuScenes
 		Menu("PrivacyScene", true, PrivacyScene.Make);
 		Menu("ProfileSelectScene", true, ProfileSelectScene.Make);
 		Menu("CreditsScene", true, CreditsScene.Make);
+		// Not in the game: the example of the controls no scene places, started with --scene ControlsScene.
+		Menu("ControlsScene", false, ControlsScene.Make);
 	}
 
 	/// <summary>Registers a menu scene: the main UI camera, the TouchController and (with music) the menu music, then what make adds.</summary>

@@ -9,7 +9,8 @@ using UnityEngine;
 /// <summary>
 /// The start: does the Unity player's part. Usage: --script FILE (default: commands from standard input),
 /// --data DIR (persistent data folder, default ./example-data, emptied first unless --keep), --speed N (game seconds
-/// per real second, default 1 as on the device; 0 runs frames as fast as it can).
+/// per real second, default 1 as on the device; 0 runs frames as fast as it can), --scene NAME (the scene to load
+/// first, as the editor's Play does for an open scene; default InitialisationScene).
 /// </summary>
 public static class Program
 {
@@ -23,13 +24,15 @@ public static class Program
 				script = args[++i];
 			else if (args[i] == "--data" && i + 1 < args.Length)
 				data = args[++i];
+			else if (args[i] == "--scene" && i + 1 < args.Length)
+				Player.FirstScene = args[++i];
 			else if (args[i] == "--keep")
 				keep = true;
 			else if (args[i] == "--speed" && i + 1 < args.Length)
 				Player.Speed = float.Parse(args[++i], CultureInfo.InvariantCulture);
 			else
 			{
-				Console.Error.WriteLine("usage: [--script FILE] [--data DIR] [--keep] [--speed N]");
+				Console.Error.WriteLine("usage: [--script FILE] [--data DIR] [--keep] [--speed N] [--scene NAME]");
 				Environment.Exit(2);
 			}
 		}
@@ -46,7 +49,7 @@ public static class Program
 }
 
 /// <summary>
-/// Registers the scenes and prefabs, loads InitialisationScene and runs frames on input from a script.
+/// Registers the scenes and prefabs, loads the first scene and runs frames on input from a script.
 /// The tests drive the game through the same calls.
 /// </summary>
 public static class Player
@@ -56,11 +59,13 @@ public static class Player
 	/// builds profiles on a real thread that needs real time); 0 runs frames as fast as it can.
 	/// </summary>
 	public static float Speed = 1;
+	/// <summary>The scene the app starts with.</summary>
+	public static string FirstScene = "InitialisationScene";
 	static readonly Stopwatch clock = new Stopwatch();
 
 	/// <summary>
 	/// Resets the engine, points the data folder and the servers, and registers every scene builder and prefab.
-	/// The app starts (InitialisationScene loads) with the first script command that is not a device setting.
+	/// The app starts (FirstScene loads) with the first script command that is not a device setting.
 	/// </summary>
 	public static void Start(string persistentDataPath = null, bool keepData = false)
 	{
@@ -84,11 +89,11 @@ public static class Player
 		GameScenes.Register();
 	}
 
-	/// <summary>Loads InitialisationScene unless a scene is loaded already.</summary>
+	/// <summary>Loads FirstScene unless a scene is loaded already.</summary>
 	public static void Launch()
 	{
 		if (string.IsNullOrEmpty(Host.ActiveScene))
-			Host.LoadScene("InitialisationScene");
+			Host.LoadScene(FirstScene);
 	}
 
 	/// <summary>Runs the commands in order; stops at quit or when the app closes.</summary>
@@ -122,6 +127,7 @@ public static class Player
 			case "free-disk": long bytes; Host.FreeDiskBytes = long.TryParse(words[1], out bytes) ? bytes : null; return true;
 			case "offline": Host.Reachability = NetworkReachability.NotReachable; return true;
 			case "online": Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork; return true;
+			case "data": Data(); return true;
 		}
 		Launch();
 		switch (words[0])
@@ -135,6 +141,8 @@ public static class Player
 			case "app-pause": Host.AppPause(true); Frame(); break;
 			case "app-resume": Host.AppPause(false); Frame(); break;
 			case "show": Show(words[1]); break;
+			case "type": Host.KeyboardType(string.Join(" ", words, 1, words.Length - 1)); Frame(); break;
+			case "keyboard": Host.KeyboardClose(words[1] == "done"); Frame(); break;
 			case "quit": return false;
 			default: Host.Print("[player] unknown command " + words[0]); break;
 		}
@@ -224,11 +232,30 @@ public static class Player
 			Host.Print("[show] " + name + (go == null ? ": not shown" : ": off screen"));
 			return;
 		}
-		Host.Print("[show] " + name + ": shown");
+		Host.Print("[show] " + name + ": shown at " + go.transform.position);
 		foreach (TextMesh text in go.GetComponentsInChildren<TextMesh>())
 			Host.Print("[show]   " + text.gameObject.name + ": \"" + text.text + "\"");
 		foreach (tk2dSprite sprite in go.GetComponentsInChildren<tk2dSprite>())
 			Host.Print("[show]   " + sprite.gameObject.name + ": sprite " + sprite.CurrentSprite.name);
+	}
+
+	/// <summary>What the game's database holds: the profile slots, then each pup with progress (specials, badges, achievements).</summary>
+	public static void Data()
+	{
+		SQLite.SQLiteConnection db = GameData.DB;
+		List<UProfile> profiles = db.Table<UProfile>().ToList();
+		List<LevelScoreData> levels = db.Table<LevelScoreData>().ToList();
+		List<BadgeData> badges = db.Table<BadgeData>().ToList();
+		List<AchievementData> achievements = db.Table<AchievementData>().ToList();
+		Host.Print("[data] profile slots [" + string.Join(" ", profiles.Select(p => p.SlotId)) + "]");
+		foreach (PuppyScoreData pup in db.Table<PuppyScoreData>().ToList())
+		{
+			List<LevelScoreData> own = levels.Where(l => l.PuppyScoreDataId == pup.Id).ToList();
+			int specials = own.Count(l => l.SpecialObjectCollected), badgeCount = badges.Count(b => own.Any(l => l.Id == b.LevelScoreDataId));
+			List<int> earned = achievements.Where(a => a.PuppyId == pup.Id).Select(a => a.AchievementId).OrderBy(i => i).ToList();
+			if (specials + badgeCount + earned.Count > 0)
+				Host.Print("[data]   slot " + profiles.First(p => p.Id == pup.UProfileId).SlotId + " " + pup.PuppyName + ": specials " + specials + ", badges " + badgeCount + ", achievements [" + string.Join(" ", earned) + "]");
+		}
 	}
 
 	/// <summary>"x,y" in pixels, or the screen point of the active object of that name.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the device around the Unity player (not its code): the device part of the host-facing API
-// (not part of Unity): locale, permissions, free disk space, dialogue answers, animator states, audio log.
+// (not part of Unity): locale, permissions, free disk space, dialogue answers, the on-screen keyboard, animator
+// states, audio log.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -24,6 +25,19 @@ namespace UnityEngine
 			AndroidBridgeDevice.dialoguePending = false;
 			Print("[device] dialogue answered " + (ok ? "OK" : "cancel"));
 			AndroidBridgeDevice.Reply("ConfirmDialogueDismissed", ok ? "true" : "false");
+		}
+
+		// Types into the open on-screen keyboard; closes it with done (true) or cancel.
+		public static void KeyboardType(string text)
+		{
+			Print("[keyboard] type \"" + text + "\"");
+			TouchScreenKeyboard.Type(text);
+		}
+
+		public static void KeyboardClose(bool done)
+		{
+			Print("[keyboard] " + (done ? "done" : "cancel"));
+			TouchScreenKeyboard.Close(done);
 		}
 
 		// Setting the bool `parameter` true or the trigger `parameter` enters `state` on `layer` for `length`

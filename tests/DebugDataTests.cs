@@ -24,13 +24,13 @@ public class DebugDataTests : GameTest
 		Assert.Equal(0, GameData.DB.Table<AchievementData>().Count());
 
 		// DataTest's scene: wiped again, then Marshall has every badge and special, and the achievements they and his
-		// score of 25 earn.
+		// score of 25 earn (both score targets).
 		Host.LoadScene("DataTestScene");
 		Host.Frame();
 		profile = new UserProfile(0);
 		Assert.All(profile.GetLevelScoreDataForPuppy(Puppy.Marshall), l => Assert.True(l.SpecialObjectCollected));
 		Assert.Equal(15, profile.GetLevelScoreDataForPuppy(Puppy.Marshall).Sum(l => profile.GetBadgesForLevel(l).Count));
-		Assert.Equal(new[] { 0, 3, 4 }, profile.GetAchievementIndexesForPup(Puppy.Marshall).OrderBy(i => i));
+		Assert.Equal(new[] { 0, 1, 3, 4 }, profile.GetAchievementIndexesForPup(Puppy.Marshall).OrderBy(i => i));
 		Assert.All(profile.GetLevelScoreDataForPuppy(Puppy.Chase), l => Assert.False(l.SpecialObjectCollected));
 		Assert.Equal(15, GameData.DB.Table<BadgeData>().Count());
 	}

@@ -228,8 +228,8 @@ public class LevelTests : GameTest
 		UserProfile profile = new UserProfile(0);
 		Assert.True(profile.GetLevelScoreDataForPuppyForLevel(Puppy.Chase, 0).SpecialObjectCollected);
 		Assert.Equal(new[] { BadgeCollectableType.Boost, BadgeCollectableType.BarrelRoll }, Flight.SavedBadges(0));
-		// 20 bones and the golden bone.
-		Assert.Equal(new[] { 0, 2 }, profile.GetAchievementIndexesForPup(Puppy.Chase));
+		// 20 bones (both score targets) and the golden bone.
+		Assert.Equal(new[] { 0, 1, 2 }, profile.GetAchievementIndexesForPup(Puppy.Chase));
 
 		// The end-of-level voice, then the pad: one special of five, counted aloud, four to go; then pup select.
 		Assert.True(Host.RunUntil(() => GameObject.Find("EndOfLevel_Chase(Clone)") != null, 10));

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +50,26 @@ public class LocalisationTests : GameTest
 		Assert.False(LocalisationManager.cancelRequested);
 		Assert.Null(LocalisationManager.DownloadProgress);
 		Assert.Equal(new[] { "started", "loaded" }, Load("fr", true));
+	}
+
+	[Fact]
+	public void EveryOfferedLocaleIsServedWithTheEnglishKeysAndHasItsPagesOnTheServerAndBundled()
+	{
+		Play.Reset();
+		string server = new System.Uri(LocalisationManager.ServerUrl).LocalPath;
+		IEnumerable<string> Keys(string file) => File.ReadAllLines(file).Where(l => !l.StartsWith("#")).Select(l => l.Split('=')[0]);
+		IEnumerable<string> english = Keys(Path.Combine(Host.ResourcesPath, "Localisation", "en.txt"));
+		foreach (string locale in MenuScenes.Locales)
+		{
+			if (locale == "en")
+				continue;
+			Assert.Equal(english, Keys(Path.Combine(server, locale + ".txt")));
+			foreach (string page in new[] { "_PP.html", "_EULA.html" })
+			{
+				Assert.True(File.Exists(Path.Combine(server, locale.Replace("-", "_") + page)), locale + page);
+				Assert.True(File.Exists(Path.Combine(Host.StreamingAssetsPath, locale.Replace("-", "_") + page)), locale + page);
+			}
+		}
+		Assert.True(File.Exists(Path.Combine(Host.StreamingAssetsPath, "error.htm")));
 	}
 }

@@ -24,6 +24,7 @@ static class Play
 		DeviceBackButtonManager.Clear();
 		GestureShapeEvent.gestureEventActive = false;
 		Player.Speed = speed;
+		Player.FirstScene = "InitialisationScene";
 		Player.Start("test-data");
 	}
 

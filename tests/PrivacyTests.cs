@@ -36,11 +36,14 @@ public class PrivacyTests : GameTest
 	[Fact]
 	public void ServerFailureShowsTheBundledPageElseTheErrorPage()
 	{
-		var lines = Play.Start("wait 2", "offline", "tap PrivacyButton", "tap PrivacyPolicyButton", "wait 2");
-		Assert.Equal(File.ReadAllText(Path.Combine(Host.StreamingAssetsPath, "pp.htm")), File.ReadAllText(Saved("pp.htm")));
-		Assert.Contains("[webview] load file://" + Saved("pp.htm"), lines);
-		lines = Play.Start("locale fr_FR", "wait 2", "offline", "tap PrivacyButton", "tap EulaButton", "wait 2");
-		Assert.Equal("Contrat de licence utilisateur final", Play.Text("Title"));
+		var lines = Play.Start("locale de_DE", "wait 2", "offline", "tap PrivacyButton", "tap EulaButton", "wait 2");
+		Assert.Equal("Endbenutzer-Lizenzvertrag", Play.Text("Title"));
+		Assert.Equal(File.ReadAllText(Path.Combine(Host.StreamingAssetsPath, "de_EULA.html")), File.ReadAllText(Saved("de_EULA.html")));
+		Assert.Contains("[webview] load file://" + Saved("de_EULA.html"), lines);
+		// No bundled copy either: the error page of the app's assets.
+		lines = Play.Start("wait 2", "offline", "tap PrivacyButton");
+		Host.StreamingAssetsPath = Path.Combine(Host.PersistentDataPath, "missing");
+		Play.Run("tap PrivacyPolicyButton", "wait 2");
 		Assert.Contains("[webview] load file://android_asset/error.htm", lines);
 	}
 }

@@ -112,11 +112,11 @@ public class ProgressTests
 	{
 		UserProfile profile = FreshGame.Start(1, Puppy.Marshall, 0);
 		Achievement[] targets = Resources.Load<AchievementTargets>(GameScenes.AchievementTargetsPath).achievementTargets;
-		ApplicationModel.Score = 25;
+		ApplicationModel.Score = 17;
 		ApplicationModel.SaveProgress(Badges(BadgeCollectableType.Loop), true, false, targets);
 		Assert.Equal(new[] { 0 }, ApplicationModel.AchievementProgress);
 
-		ApplicationModel.Score = 45;
+		ApplicationModel.Score = 18;
 		ApplicationModel.SaveProgress(Badges(BadgeCollectableType.Loop), false, true, targets);
 		Assert.Equal(new[] { 1, 2 }, ApplicationModel.AchievementProgress);
 
@@ -126,7 +126,7 @@ public class ProgressTests
 
 		// Another pup earns its own.
 		ApplicationModel.CurrentPup = Puppy.Rubble;
-		ApplicationModel.Score = 20;
+		ApplicationModel.Score = 10;
 		ApplicationModel.SaveProgress(null, false, false, targets);
 		Assert.Equal(new[] { 0 }, ApplicationModel.AchievementProgress);
 	}

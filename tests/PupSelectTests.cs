@@ -75,7 +75,7 @@ public class PupSelectTests : GameTest
 	public void NewAchievementsAreRevealedOneByOneBeforeTheLevelSelectAndBadgesSayTheirLines()
 	{
 		Flight.ToPupSelect();
-		// Level 1 to the end: 20 bones and the golden bone earn achievements 1 and 3.
+		// Level 1 to the end: 20 bones and the golden bone earn achievements 1 to 3.
 		Flight.Fly(Flight.Start());
 		Assert.True(Host.RunUntil(() => GameObject.Find("Achievements(Clone)") != null, 2));
 		Assert.Null(GameObject.Find("LevelSelect(Clone)"));
@@ -84,9 +84,9 @@ public class PupSelectTests : GameTest
 		Assert.Equal(new[] { 0.5f, 0.5f, 0.5f, 0.5f, 0.5f }, Alphas());
 		Assert.True(Host.RunUntil(() => Host.AudioPlayed.Contains("achievement_unlocked_chase_1"), 5));
 		Assert.Equal(new[] { 1, 0.5f, 0.5f, 0.5f, 0.5f }, Alphas());
-		Assert.True(Host.RunUntil(() => Host.AudioPlayed.Contains("achievement_unlocked_chase_3"), 5));
-		Assert.Equal(new[] { 1, 0.5f, 1, 0.5f, 0.5f }, Alphas());
-		Assert.True(Flight.InOrder(Host.AudioPlayed, "reward_intro", "sfx_badge", "achievement_unlocked_chase_1", "sfx_badge", "achievement_unlocked_chase_3"));
+		Assert.True(Host.RunUntil(() => Host.AudioPlayed.Contains("achievement_unlocked_chase_3"), 10));
+		Assert.Equal(new[] { 1, 1, 1, 0.5f, 0.5f }, Alphas());
+		Assert.True(Flight.InOrder(Host.AudioPlayed, "reward_intro", "sfx_badge", "achievement_unlocked_chase_1", "sfx_badge", "achievement_unlocked_chase_2", "sfx_badge", "achievement_unlocked_chase_3"));
 		// Then the level select, and the reveal is not repeated.
 		Assert.True(Host.RunUntil(() => GameObject.Find("LevelSelect(Clone)") != null, 5));
 		Assert.Null(GameObject.Find("Achievements(Clone)"));
@@ -97,9 +97,9 @@ public class PupSelectTests : GameTest
 		Assert.True(Host.RunUntil(() => Host.AudioPlayed.Contains("levelselect_next_level"), 10));
 		Play.Run("wait 2", "tap LevelSelectForwardButton", "wait 4");
 		badges = Object.FindObjectOfType<AchievementScreenController>().badges;
-		Assert.Equal(new[] { 1, 0.5f, 1, 0.5f, 0.5f }, Alphas());
+		Assert.Equal(new[] { 1, 1, 1, 0.5f, 0.5f }, Alphas());
 		Host.AudioPlayed.Clear();
-		Play.Run("tap Achievement1", "wait 2", "tap Achievement2", "wait 3");
-		Assert.Equal(new[] { "achievement_unlocked_chase_1", "reward_objective", "achievement_locked_chase_2" }, Host.AudioPlayed.Where(c => c.StartsWith("ach") || c.StartsWith("reward")));
+		Play.Run("tap Achievement2", "wait 2", "tap Achievement4", "wait 3");
+		Assert.Equal(new[] { "achievement_unlocked_chase_2", "reward_objective", "achievement_locked_chase_4" }, Host.AudioPlayed.Where(c => c.StartsWith("ach") || c.StartsWith("reward")));
 	}
 }
