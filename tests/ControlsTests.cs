@@ -5,20 +5,10 @@ using Xunit;
 /// <summary>The controls no game scene places, in the example's ControlsScene (started as --scene ControlsScene does).</summary>
 public class ControlsTests : GameTest
 {
-	static List<string> Start(params string[] script)
-	{
-		Play.Reset();
-		Player.FirstScene = "ControlsScene";
-		List<string> lines = new List<string>();
-		Host.Output = lines.Add;
-		Play.Run(script);
-		return lines;
-	}
-
 	[Fact]
 	public void TheDraggableFollowsTheFingerAtItsScreenDepth()
 	{
-		Start("wait 0.5", "drag Draggable 200,600");
+		Play.StartIn("ControlsScene", "wait 0.5", "drag Draggable 200,600");
 		// 80 pixels a unit from the screen's middle, on the plane 10 in front of the UI camera.
 		Assert.Equal(new Vector3(-5.5f, 2.5f, 0), GameObject.Find("Draggable").transform.position);
 	}
@@ -26,13 +16,13 @@ public class ControlsTests : GameTest
 	[Fact]
 	public void TheUrlButtonOpensItsUrl()
 	{
-		Assert.Contains("[url] " + ControlsScene.Url, Start("wait 0.5", "tap UrlButton"));
+		Assert.Contains("[url] " + ControlsScene.Url, Play.StartIn("ControlsScene", "wait 0.5", "tap UrlButton"));
 	}
 
 	[Fact]
 	public void TheKeyboardTextIsCutToTheLimitAndHandedOnTrimmedOrEmptyWhenCancelled()
 	{
-		List<string> lines = Start("wait 0.5", "tap KeyboardButton", "type Ryder and the pups");
+		List<string> lines = Play.StartIn("ControlsScene", "wait 0.5", "tap KeyboardButton", "type Ryder and the pups");
 		Assert.Equal("Ryder and ", Object.FindObjectOfType<KeyboardTextInput>().currentEnteredText);
 		Play.Run("keyboard done", "tap KeyboardButton", "type Skye", "keyboard cancel");
 		Assert.Equal(new[] { "KeyboardClosedEvent \"Ryder and\"", "KeyboardClosedEvent \"\"" }, lines.FindAll(l => l.StartsWith("KeyboardClosedEvent")));

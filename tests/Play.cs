@@ -40,9 +40,16 @@ static class Play
 		return Begin(1, script);
 	}
 
-	static List<string> Begin(float speed, string[] script)
+	/// <summary>Starts afresh in that scene, as the start's --scene does, and runs the script.</summary>
+	public static List<string> StartIn(string scene, params string[] script)
+	{
+		return Begin(0, script, scene);
+	}
+
+	static List<string> Begin(float speed, string[] script, string scene = "InitialisationScene")
 	{
 		Reset(speed);
+		Player.FirstScene = scene;
 		List<string> lines = new List<string>();
 		Host.Output = lines.Add;
 		Player.RunScript(script);
