@@ -102,6 +102,7 @@ public class DogController : MonoBehaviour
         //init voice over timers
         collideVoTimer = collideVoTimeout;
         nonCollideVoTimer = nonCollideVoTimeout;
+        movementVoTimer = movementVoTimeout;
 
 		TouchController touchController = FindObjectOfType<TouchController>();
 		touchController.defaultTouchDownHandler += OnTouchBegin;

@@ -37,14 +37,13 @@ public class FloorMeshGenerator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Lays quads along +z from the object's z position up to entireFloorLength, each tileLength
-	/// long, and the last one shorter. Example: with length 25 and tile length 10, the quads are
-	/// 10, 10 and 5 long. No segment is produced if the start is already past the end.
+	/// Lays quads in the object's local space along +z from its origin for entireFloorLength, each
+	/// tileLength long, and the last one shorter. Example: with length 25 and tile length 10, the
+	/// quads are 10, 10 and 5 long. No segment is produced if the length is not positive.
 	/// </summary>
 	private void CalculateSegments()
 	{
-		// This is a world z, yet origin.z adds it on top of transform.position again below.
-		float lastPos = transform.position.z;
+		float lastPos = 0;
 
 		while(lastPos < entireFloorLength)
 		{
@@ -53,7 +52,7 @@ public class FloorMeshGenerator : MonoBehaviour
 			FloorSegment floor = new FloorSegment();
 			floor.verts = new Vector3[4];
 			
-			Vector3 origin = transform.position;
+			Vector3 origin = Vector3.zero;
 			
 			origin.z += lastPos;
 			

@@ -249,6 +249,8 @@ public class GestureShapeEvent : MonoBehaviour
 		// Set before the flight can finish so Update does not end the event while the object is
 		// still moving.
 		isMovingSpecialObject = true;
+		// Ends the instructions still playing, so their callbacks make no prompt trigger after this.
+		AudioManager.Stop("vox");
 		AudioManager.RestoreTemporaryTimeoutTrigger();
 		AudioManager.Play("trace_success");
 		AudioManager.Stop("tracing_music");

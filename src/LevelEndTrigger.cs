@@ -43,15 +43,14 @@ public class LevelEndTrigger : MonoBehaviour
     {
         if(pupCaptured)
         {
-            // Clamped to 1, but the increment below still runs this frame, so the final sample is
-            // slightly past the curve end.
+            // The increment below stops at 1, so the last sample is the curve end.
             if(currentT >= 1)
             {
                 currentT = 1;
                 dog.HaltXYMovement();
                 pupCaptured = false;
             }
-            currentT += 1 * (Time.deltaTime / curveTime);
+            currentT = Mathf.Clamp01(currentT + 1 * (Time.deltaTime / curveTime));
             dog.transform.position = bezierCurve.GetPointAt(currentT);
         }
     }

@@ -97,17 +97,19 @@ public class LevelManager : MonoBehaviour
 
 		int goldenBoneLevel = levelCollection.GetGoldenBoneLevelForPup(ApplicationModel.CurrentPup);
 		int randomLevelWithPickupPaths = -1;
-		// The golden bone goes on one random segment that has pickup paths. If the level has no
-		// such segment, Random.Range(0, 0) returns 0 and the index throws.
-		if (ApplicationModel.currentLevel == goldenBoneLevel) // We want to spawn a golden bone on this level
+		// The golden bone goes on one random segment that has pickup paths; a level with no such
+		// segment gets none.
+		if (ApplicationModel.currentLevel == goldenBoneLevel && levelDef.SegmentsWithPickupPaths.Length > 0) // We want to spawn a golden bone on this level
 		{
 			randomLevelWithPickupPaths = levelDef.SegmentsWithPickupPaths[UnityEngine.Random.Range(0, levelDef.SegmentsWithPickupPaths.Length)];
 		}
 
 		SpawnLevelSegments(levelDef, levelSkin, randomLevelWithPickupPaths);
 
-		// levelSkin is used here without the null check above, so a null skin throws at this
-		// point.
+		// Without a skin the level keeps its placeholders and gets no sky object, skybox or fog.
+		if (levelSkin == null)
+			return;
+
 		if (levelSkin.cameraLevelObjectPrefab != null)
 		{
 			GameObject obj = Instantiate(levelSkin.cameraLevelObjectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
@@ -140,8 +142,8 @@ public class LevelManager : MonoBehaviour
 		bool mirror = ApplicationModel.currentLevel % 2 == 1 ? true : false;
 		Debug.Log("MIRRORED: " + mirror);
 
-		//spawn the floor generator
-		FloorMeshGenerator floorMeshGenerator = Instantiate(levelSkin.floorGeneratorPrefab).GetComponent<FloorMeshGenerator>(); 
+		//spawn the floor generator (a level without a skin has no floor)
+		FloorMeshGenerator floorMeshGenerator = levelSkin != null ? Instantiate(levelSkin.floorGeneratorPrefab).GetComponent<FloorMeshGenerator>() : null; 
 
 		for (int i = 0; i < levelDef.levelSegments.Length; i++)
 		{
@@ -178,7 +180,7 @@ public class LevelManager : MonoBehaviour
 			else
 				levelSegment.InstantiateComponents(false);
 			
-			if (i == 0)
+			if (i == 0 && floorMeshGenerator != null)
 			{
 				//snap the floor to fit under the first level segment
 				Vector3 floorGridPosition = levelSegment.transform.position;
@@ -186,7 +188,7 @@ public class LevelManager : MonoBehaviour
 				floorGridPosition.y -= 4;
 				floorMeshGenerator.gameObject.transform.position = floorGridPosition;
 			}
-			else if (i == levelDef.levelSegments.Length - 1)
+			else if (i == levelDef.levelSegments.Length - 1 && floorMeshGenerator != null)
 			{
 				Vector3 floorGridEndPosition = levelSegment.transform.position;
 				floorGridEndPosition.z += levelSegment.length;

@@ -39,7 +39,7 @@ public class LevelSegment : MonoBehaviour
 		{
 			if (Application.isPlaying)
 			{
-				if (!bonePrefab)
+				if (!bonePrefab && levelSkin != null)
 					bonePrefab = (GameObject)UnityEngine.Resources.Load("bone_" + levelSkin.name);
 
 				objectsInstansiated = true;
@@ -47,9 +47,10 @@ public class LevelSegment : MonoBehaviour
 
 			InstantiateLevelObjects();
 
-			// Are there any ORB Path objects as children of this level segment?
+			// Are there any ORB Path objects as children of this level segment? Bones come from the
+			// skin, so a segment without one has none.
 			PickupPath[] pickupPaths = transform.GetComponentsInChildren<PickupPath>();
-			if (pickupPaths.Length > 0)
+			if (pickupPaths.Length > 0 && bonePrefab)
 				InstantiateOrbPaths(pickupPaths);
 		}
 	}
@@ -152,15 +153,13 @@ public class LevelSegment : MonoBehaviour
 		for(int j = 0; j < pickupPaths.Length; j++)
 		{
 			PickupPath pickupPath = pickupPaths[j];
-			// An empty path stops all remaining paths, not just this one, so no PickupsSpawned
-			// calls follow it.
+			// An empty path is skipped; the remaining paths still get their pickups.
 			if (pickupPath.nodeTransforms == null || pickupPath.nodeTransforms.Count == 0)
-				return;
+				continue;
 
 			// This spreads the pickups evenly from 0 to 1 along the path. With pickupCount 5 the
-			// step is 0.25. With a count of 1, the division by zero gives infinity, and 0 *
-			// infinity gives NaN.
-			float distance = 1.0f / (pickupPath.pickupCount - 1.0f);
+			// step is 0.25. A single pickup sits at the path start.
+			float distance = pickupPath.pickupCount > 1 ? 1.0f / (pickupPath.pickupCount - 1.0f) : 0;
 			for (int i = 0; i < pickupPath.pickupCount; i++)
 			{
 				Vector3 position = iTween.PointOnPath(pickupPath.nodeTransforms.ToArray(), distance * i);

@@ -33,8 +33,8 @@ public class PickupPath : MonoBehaviour
 		if(nodeTransforms != null && nodeTransforms.Count > 0)
 		{
 			// Spacing puts the first pickup at the path start and the last at its end; with four
-			// pickups delta is one third.
-			float delta = 1 / ((float)pickupCount - 1);
+			// pickups delta is one third. A single pickup sits at the path start.
+			float delta = pickupCount > 1 ? 1 / ((float)pickupCount - 1) : 0;
 			
 			for(int i = 0; i < pickupCount; i++)
 			{

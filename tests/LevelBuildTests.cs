@@ -59,4 +59,54 @@ public class LevelBuildTests
 		Assert.Equal(1, rock.localScale.x);
 		Assert.NotNull(Child(even[1], "Wall_desert(Clone)"));
 	}
+
+	/// <summary>The floor's vertices in the world: the lowest and highest y and z.</summary>
+	static (float, float, float, float) Floor(FloorMeshGenerator floor)
+	{
+		Vector3[] world = floor.GetComponent<MeshFilter>().mesh.vertices.Select(floor.transform.TransformPoint).ToArray();
+		return (world.Min(v => v.y), world.Max(v => v.y), world.Min(v => v.z), world.Max(v => v.z));
+	}
+
+	[Fact]
+	public void TheFloorLiesFourBelowTheFirstSegmentFromItsStartToTheEndOfTheLast()
+	{
+		FreshGame.Start(1, Puppy.Chase);
+		Build(2, "Segment_Start", "Segment_Wall", "Segment_End");
+		Assert.Equal((-4, -4, 0, 200), Floor(Object.FindObjectOfType<FloorMeshGenerator>()));
+
+		// Placed further along (as under a level that starts at z 10), it runs its length from there.
+		GameObject prefab = Resources.Load<LevelSkin>("Levels/Skins/DesertSkin").floorGeneratorPrefab;
+		FloorMeshGenerator floor = ((GameObject)Object.Instantiate(prefab, new Vector3(0, -4, 10), Quaternion.identity)).GetComponent<FloorMeshGenerator>();
+		floor.entireFloorLength = 50;
+		Host.Frame();
+		Assert.Equal((-4, -4, 10, 60), Floor(floor));
+	}
+
+	[Fact]
+	public void AGoldenBoneLevelWithoutBonesAndAPathOfOneBoneAreBuilt()
+	{
+		FreshGame.Start(1, Puppy.Chase);
+		// One bone on the start segment's path: at the path's start.
+		Resources.Load<LevelDefinition>("Levels/Level1").levelSegments.First(s => s.name == "Segment_Start").GetComponentInChildren<PickupPath>().pickupCount = 1;
+		Build(2, "Segment_Start", "Segment_End");
+		Assert.Equal(new Vector3(0, 0, 20), Assert.Single(Object.FindObjectsOfType<ScoreCollectable>()).transform.position);
+
+		// Chase's golden bone is on level 1 (index 0); these segments have no pickup paths.
+		Assert.Equal(2, Build(0, "Segment_Wall", "Segment_End").Length);
+		Assert.Null(Object.FindObjectOfType<GoldBoneCollectable>());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ALevelWhoseSkinIsMissingIsBuiltWithItsPlaceholders()
+	{
+		FreshGame.Start(1, Puppy.Chase);
+		Resources.Load<LevelSkinCollection>(PrefabsLevel.LevelSkinCollectionPath).levelSkins.Single(s => s.name == "DesertSkin").path = "Levels/Skins/Missing";
+		Transform[] segments = Build(2, "Segment_Start", "Segment_Wall", "Segment_End");
+		Assert.Empty(Host.Exceptions);
+		Assert.Equal(3, segments.Length);
+		Assert.NotNull(Child(segments[0], "Placeholder_Environment"));
+		Assert.NotNull(Child(segments[1], "Placeholder_Vertical1"));
+		Assert.Null(Object.FindObjectOfType<FloorMeshGenerator>());
+	}
 }

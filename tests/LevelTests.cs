@@ -177,6 +177,38 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void AShapeTracedWhileTheInstructionsStillPlayEndsThemAndLeavesNoPromptBehind()
+	{
+		Flight.ToPupSelect();
+		ApplicationModel.CurrentProfile.FirstPlay = false;
+		Flight.RoundTheWall(Flight.Start());
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<GestureShape>() != null, 10));
+		// Level 1 says three lines before the shape's own. A quick finger: each frame a little ahead of the shape's
+		// progress, lifted at 90 % (it fills itself from there).
+		GestureShape shape = Object.FindObjectOfType<GestureShape>();
+		Vector3[] v = ((MeshCollider)shape.touchCollider).sharedMesh.vertices;
+		Host.Frame();
+		for (int f = 0; f < 90 && shape.CurrentPercentage < 90; f++)
+		{
+			// The strip's vertex pairs are evenly spaced along the shape (U from 0 to 1).
+			float at = (shape.CurrentPercentage + 3) / 100 * (v.Length / 2 - 1);
+			int k = (int)at;
+			Vector3 p = Vector3.Lerp(v[2 * k] + v[2 * k + 1], v[2 * k + 2] + v[2 * k + 3], at - k) / 2;
+			p = shape.renderCam.WorldToScreenPoint(shape.touchCollider.transform.TransformPoint(p));
+			if (f == 0) Host.TouchDown(new Vector2(p.x, p.y)); else Host.TouchMove(new Vector2(p.x, p.y));
+			Host.Frame();
+		}
+		Host.TouchUp();
+		Assert.True(Host.RunUntil(() => shape == null, 1));
+		Assert.Contains("trace_success", Host.AudioPlayed);
+		// The rest of the instructions and the shape's prompt are not said, and no prompt trigger is left.
+		Assert.True(Host.RunUntil(() => !GestureShapeEvent.gestureEventActive, 5));
+		Play.Run("wait 3");
+		Assert.DoesNotContain("trace_2", Host.AudioPlayed);
+		Assert.False(AudioManager.IsUsingTemporaryTimeoutTrigger());
+	}
+
+	[Fact]
 	public void PauseStopsPlayAndSoundUntilClosedTheBackgroundPausesAndHomeLeaves()
 	{
 		Flight.ToPupSelect();
