@@ -37,8 +37,7 @@ public class NamesGenerator : MonoBehaviour
             // line or its last credit is dropped.
             if(c == '\n')
             {
-                // A carriage return counts as text, so CRLF files never produce an empty line
-                // here.
+                // Carriage returns are skipped below, so CRLF files read as LF ones.
                 if(string.IsNullOrEmpty(currentLine))
                 {
                     //New Credit
@@ -59,7 +58,7 @@ public class NamesGenerator : MonoBehaviour
 
                 currentLine = string.Empty;
             }
-            else
+            else if(c != '\r')
             {
                 currentLine += c;
             }

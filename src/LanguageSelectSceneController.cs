@@ -79,11 +79,14 @@ public class LanguageSelectSceneController : LocaleDownloaderSceneController {
                     
             //If not loading in from the profile scene (first boot or coming in via the title scene), go to the title
             string sceneToLoad = !string.IsNullOrEmpty(SceneManager.PreviousScene) ? SceneManager.PreviousScene : "TitleScene";
-            // The scene is left only when the target is TitleScene. Otherwise nothing loads, and
-            // touch stays disabled.
+            // TitleScene loads through the default loading scene, any other scene through PupPadLoadingScene.
             if(sceneToLoad.Equals("TitleScene"))
             {
                 SceneManager.LoadLevel(sceneToLoad, true);
+            }
+            else
+            {
+                SceneManager.LoadSceneWithLocale(sceneToLoad, null, "PupPadLoadingScene");
             }
         }
     }

@@ -200,7 +200,15 @@ public partial class NativeBridge {
 	}
 
 	public static bool CheckDeviceHasFreeMemory(int bytesRequired){
+		#if UNITY_EDITOR
+		Debug.Log("Native Bridge : CheckDeviceHasFreeMemory not implemented in Editor");
+		return true;
+		#elif UNITY_ANDROID
 		return UnityAndroidBridgeJavaClass.CallStatic<bool>("diskHasFreeSpace",bytesRequired);
+		#else
+		Debug.Log(Application.platform+" : CheckDeviceHasFreeMemory not implemented on platform:" + Application.platform);
+		return true;
+		#endif
 	}
 
 }

@@ -70,6 +70,13 @@ public class PrivacySceneController : SceneController
         
         yield return www;
 
+        // A failed read reports false rather than writing an empty page.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            completeCallback(false);
+            yield break;
+        }
+
         try
         {
             // Any failure while writing reports false.

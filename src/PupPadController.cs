@@ -209,6 +209,8 @@ public class PupPadController : MonoBehaviour
 	private void OnTransitionOutComplete()
 	{
 		Destroy(currentContent);
+		// Destroy takes effect at the end of the frame, so the reference is cleared for the queued load below.
+		currentContent = null;
 		currentContentId = -1;
 
 		// Loads the queued content now that the old one is gone; a later request overwrites an

@@ -257,9 +257,11 @@ public class PupSelectSceneController : SceneController
 		pupPad.contentHidden += delegate
 		{
 			Camera main = Camera.main;
-			// This runs even when no transition object was found; only the AddGameObject call
-			// above is null-guarded.
-			pupSelectToGameTransition.PrepareForSceneTransition(main.transform.position, main.transform.rotation, main.fov);
+			// Skipped, as AddGameObject above, when no transition object was found.
+			if (pupSelectToGameTransition != null)
+			{
+				pupSelectToGameTransition.PrepareForSceneTransition(main.transform.position, main.transform.rotation, main.fov);
+			}
 			// On level 0 with specials still uncollected, the loading pup-pad scene goes first;
 			// otherwise gameplay loads directly.
 			if (ApplicationModel.currentLevel == 0 && !ApplicationModel.AllSpecialsCollected(ApplicationModel.CurrentPup))

@@ -147,10 +147,11 @@ public class UIPopupPanel : MonoBehaviour
 			onHideComplete(this);
 		}
 
-		// Listeners run before the one-second wait, and deactivation comes after it.
+		// Listeners run before the one-second wait, and deactivation comes after it, unless the
+		// panel was shown again meanwhile.
 		yield return new WaitForSeconds(1f);
 
-		if (deactivateOnHide)
+		if (deactivateOnHide && _isHidden)
 		{
 			this.gameObject.SetActive(false);
 		}

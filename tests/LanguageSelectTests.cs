@@ -44,6 +44,10 @@ public class LanguageSelectTests : GameTest
 		Play.Start("wait 2", "tap LanguageButton", "wait 2", "offline", "tap Language_fr", "online", "app-pause", "app-resume", "wait 0.5");
 		Assert.True(File.Exists(French));
 		Assert.Equal("fr", LocalisationManager.OverrideLocale);
+
+		// Back in the app just before the poll: the poll finds the retry running and starts no second download.
+		var lines = Play.Start("wait 2", "tap LanguageButton", "wait 2", "offline", "tap Language_fr", "wait 2.8", "online", "app-pause", "app-resume", "wait 1");
+		Assert.Equal(2, lines.FindAll(l => l == "Locale download started").Count);
 	}
 
 	[Fact]
@@ -60,5 +64,11 @@ public class LanguageSelectTests : GameTest
 		Assert.Equal("LanguageSelectScene", Host.ActiveScene);
 		Play.Run("back", "wait 2");
 		Assert.Equal("TitleScene", Host.ActiveScene);
+
+		// Opened from another scene, back returns there.
+		Play.Run("tap PlayButton", "wait 2");
+		SceneManager.LoadLevel("LanguageSelectScene", true);
+		Play.Run("wait 2", "back", "wait 2");
+		Assert.Equal("ProfileSelectScene", Host.ActiveScene);
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,30 @@ public class PupSelectTests : GameTest
 		Assert.True(Host.RunUntil(() => Host.ActiveScene == "GameScene", 10));
 		Assert.Equal(new[] { "[scene] PupPadLoadingScene", "[scene] GameScene" }, lines.Skip(from).Where(l => l.StartsWith("[scene]")));
 		Assert.Equal("Level2", Object.FindObjectOfType<LevelManager>().levelNameToSpawn);
+	}
+
+	[Fact]
+	public void ThePadSwapsItsContentAfterOneFadeAndALevelLoadsInAHubWithoutTheGameTransition()
+	{
+		FreshGame.Start(1, Puppy.Chase);
+		// The hub as the example builds it, less the object that carries the camera into the level.
+		MethodInfo hub = typeof(GameScenes).GetMethod("PupSelectScene", BindingFlags.NonPublic | BindingFlags.Static);
+		Host.RegisterScene("PupSelectScene", () =>
+		{
+			hub.Invoke(null, null);
+			Object.DestroyImmediate(GameObject.Find("PupSelectToGameTransition"));
+		});
+		SceneManager.GotoScene("PupSelectScene");
+		Host.Run(2);
+		int hidden = 0;
+		Object.FindObjectOfType<PupPadController>().contentHidden += () => hidden++;
+		// Forward: the level select fades out once and the achievements load straight after.
+		Play.Run("tap LevelSelectForwardButton", "wait 0.2");
+		Assert.NotNull(GameObject.Find("Achievements(Clone)"));
+		Assert.Null(GameObject.Find("LevelSelect(Clone)"));
+		Assert.Equal(1, hidden);
+		Play.Run("wait 4", "back", "wait 4", "tap LevelPlayButton");
+		Assert.True(Host.RunUntil(() => Host.ActiveScene == "GameLoadingPupPadScene", 5));
 	}
 
 	[Fact]

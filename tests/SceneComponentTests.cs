@@ -151,5 +151,14 @@ public class SceneComponentTests : GameTest
 		Assert.False(download.gameObject.activeSelf);
 		Assert.True(languages.isVisible);
 		Assert.Equal(0, languages.transform.localPosition.y);
+
+		// Shown again in the second after an animated hide ends, the download modal stays on.
+		download.Show(false);
+		download.Hide(true);
+		Play.Run("wait 1.1");
+		download.Show(false);
+		Play.Run("wait 1");
+		Assert.True(download.gameObject.activeSelf);
+		Assert.True(download.isVisible);
 	}
 }
