@@ -63,8 +63,8 @@ public class DataTest : MonoBehaviour {
 			CompleteAllSpecials(pup);
 		}
 
-		// The current level is left on the last level visited by the helpers, not the level passed
-		// in.
+		// The helpers move the current level, so the level passed in is set again.
+		ApplicationModel.currentLevel = level;
 		ApplicationModel.SaveProgress(null, false, false, achievementTargets.achievementTargets);
 
 		LevelProgress levelProgress = ApplicationModel.CachedProgress;

@@ -207,6 +207,7 @@ public class ProfileSelectSceneController : SceneController {
 		this.CreateProfile(selectedButton.index);
 		// Marked full immediately; the profile itself is built on the background thread.
 		selectedButton.HasData = true;
+		selectedButton = null;
 		this.ShowCreatePopup(false);
 		AudioManager.ReinstateTimeout();
 		// Input is blocked for 0.25 s, matching the button scale tween length.
