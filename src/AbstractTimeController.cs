@@ -17,8 +17,8 @@ public abstract class AbstractTimeController : MonoBehaviour {
     {
         // Update when we get instantiated.
         // This keeps particle systems that are in a starting state (such as paused)
-        // stay in the time control.
-        UpdateComponentTime(TimeControl.GlobalTime);
+        // stay in the time control, within this component's bounds.
+        UpdateComponentTime(Mathf.Clamp(TimeControl.GlobalTime, minTime, maxTime));
 
 
         // Subcribe to the time control event

@@ -15,7 +15,7 @@ public class AirPatrollerIntroController : MonoBehaviour {
 		Utility.PerformAction(this, 10f, () => {
 			AudioManager.Play("Intro");
 		});
-		Utility.PerformAction(this, 13.25f, OnIntroComplete);
+		Utility.PerformAction(this, 13.25f, OnIntroComplete, "complete");
 		
 		AudioManager.Play("Airpatroller");
 
@@ -30,6 +30,8 @@ public class AirPatrollerIntroController : MonoBehaviour {
 	
 	// Called from 'Airpatroller' intro MovieClip frame/event
 	public void OnIntroComplete(){
+		// Completing early (the clip's event, the skip button) stops the timed completion.
+		Utility.CancelAction(this, "complete");
 		ApplicationModel.CurrentProfile.IntroFirstPlay = false;
 		AudioManager.Stop ("sfx");
 		// Throws if nothing has subscribed to IntroCompleteEvent before completion.

@@ -83,8 +83,7 @@ public class CameraRotation : MonoBehaviour {
 		{
 			rVelocity *= damping;
 			float angleOut = CurrentAngle + rVelocity;
-			// Keeps the angle within one turn so it compares with the wrapped limits from
-			// CalculateRotationLimits.
+			// Keeps the angle within one turn, as CurrentAngle and the limits are.
 			angleOut %= 360f;
 
 			if(angleOut > maxAngle)
@@ -292,13 +291,11 @@ public class CameraRotation : MonoBehaviour {
 
 	private void CalculateRotationLimits()
 	{
-		// Euler angles read back within 0..360, so negative limits are wrapped and swapped to keep
-		// min below max.
+		// CurrentAngle reads back around startAngle..endAngle, so the limits need no wrapping;
+		// swapped to keep min below max.
 		maxAngle = endAngle + overshootAngle;
-		while(maxAngle < 0f) maxAngle += 360f;
 
 		minAngle = startAngle - overshootAngle;
-		while(minAngle < 0f) minAngle += 360f;
 
 		if(minAngle > maxAngle)
 		{
@@ -340,13 +337,17 @@ public class CameraRotation : MonoBehaviour {
 	#endregion
 	#region Properties
 	/// <summary>
-	/// Reads the yaw through eulerAngles, which Unity gives back in 0..360 rather than as set.
+	/// Reads the yaw through eulerAngles, which Unity gives back in 0..360 rather than as set, so it
+	/// is turned back to within half a turn of the middle of startAngle..endAngle (e.g. 270 reads
+	/// -90 for -90..90).
 	/// </summary>
 	private float CurrentAngle
 	{
 		get
 		{
-			return transform.rotation.eulerAngles.y;
+			float middle = (startAngle + endAngle) / 2f;
+			float angle = transform.rotation.eulerAngles.y;
+			return angle > middle + 180f ? angle - 360f : angle < middle - 180f ? angle + 360f : angle;
 		}
 		set
 		{

@@ -80,8 +80,11 @@ public class ContrailController : MonoBehaviour {
 		float counter = 0f;
 		
 		Renderer r = trail.GetComponent<Renderer>();
-		// A copy of the material, so fading this trail leaves the shared material untouched.
-		r.material = Instantiate(r.material) as Material;
+		// A copy of the material, so fading this trail leaves the shared material untouched; the
+		// renderer's own copy it replaces, and later the copy itself, are destroyed.
+		Material rendererCopy = r.material;
+		r.material = Instantiate(rendererCopy) as Material;
+		Destroy(rendererCopy);
 		Color initialCol = r.material.color;
 		
 		Color targetCol = initialCol;
@@ -97,6 +100,7 @@ public class ContrailController : MonoBehaviour {
 		
 		r.material.color = targetCol;
 		
+		Destroy(r.material);
 		Destroy(trail);
 	}
 }

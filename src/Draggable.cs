@@ -54,7 +54,10 @@ public class Draggable : BaseTouchReceiver {
 
 	public override void OnTouchEnd(TouchData touch) {
 		Debug.Log("Draggable: OnTouchEnd with fingerId" + touch.fingerId);
-		StopDrag();
+		// As for moves, only the dragging finger's end stops the drag.
+		if (touch.fingerId == touchDragFingerId) {
+			StopDrag();
+		}
 	}
 
 	public override void OnTouchMove(TouchData touch) {

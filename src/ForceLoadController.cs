@@ -47,8 +47,10 @@ public class ForceLoadController : MonoBehaviour
 		{
 			controller.SetupCamera();
 		}
-		// Re-enabled because LateUpdate turns the controller off once a frame has rendered.
+		// Re-enabled because LateUpdate turns the controller and its camera off once a frame has
+		// rendered.
 		controller.enabled = true;
+		controller.forceLoadCamera.enabled = true;
 	}
 
 	protected void Awake()
@@ -113,8 +115,7 @@ public class ForceLoadController : MonoBehaviour
 				frameRendered = false;
 
 				enabled = false;
-				// Only Prepare re-enables the camera; a later Prepare with an existing camera
-				// leaves it disabled.
+				// Prepare re-enables the camera.
 				forceLoadCamera.enabled = false;
 			}
 			else

@@ -13,11 +13,12 @@ public class RadialBlur : MonoBehaviour
 	
 	private Material blurMatInstance;
 	private Material depthClearMatInstance;
+	private RenderTexture sRT;
 	
 	private void Start ()
 	{
 		// Square target of downsampleSize on each side, so a zero size gives an unusable texture.
-		RenderTexture sRT = new RenderTexture (downsampleSize, downsampleSize, 0, RenderTextureFormat.ARGB32);
+		sRT = new RenderTexture (downsampleSize, downsampleSize, 0, RenderTextureFormat.ARGB32);
 		sRT.useMipMap = false;
 		mRenderer.material.mainTexture = sRT;
 		
@@ -28,6 +29,16 @@ public class RadialBlur : MonoBehaviour
 		blurMatInstance.SetFloat ("_ScreenHeight", downsampleSize);
 
 		depthClearMatInstance = Instantiate(depthClearMat);
+	}
+
+	/// <summary>
+	/// What Start made is this component's own, so it goes with it.
+	/// </summary>
+	private void OnDestroy()
+	{
+		Destroy(sRT);
+		Destroy(blurMatInstance);
+		Destroy(depthClearMatInstance);
 	}
 
 	private void OnEnable()

@@ -56,11 +56,11 @@ public class TheJiggler2 : MonoBehaviour {
 				newRotation.y = Mathf.Sin (sinCounter * RotSpeed.y + RotOffset.y) * RotAmplitude.y + initialRotation.y;
 				newRotation.z = Mathf.Sin (sinCounter * RotSpeed.z + RotOffset.z) * RotAmplitude.z + initialRotation.z;
 			} else {
-				// Continuous mode spins without bound: with RotSpeed.z 1 and no offset or start
-				// angle, z reaches 10 degrees after one second.
-				newRotation.x = (sinCounter * RotSpeed.x + RotOffset.x + initialRotation.x)*10;
-				newRotation.y = (sinCounter * RotSpeed.y + RotOffset.y + initialRotation.y)*10;
-				newRotation.z = (sinCounter * RotSpeed.z + RotOffset.z + initialRotation.z)*10;
+				// Continuous mode spins without bound from the start angle: with RotSpeed.z 1 and
+				// no offset, z turns 10 degrees a second.
+				newRotation.x = (sinCounter * RotSpeed.x + RotOffset.x)*10 + initialRotation.x;
+				newRotation.y = (sinCounter * RotSpeed.y + RotOffset.y)*10 + initialRotation.y;
+				newRotation.z = (sinCounter * RotSpeed.z + RotOffset.z)*10 + initialRotation.z;
 			}
 			transform.localEulerAngles = newRotation;
 		}

@@ -85,6 +85,7 @@ public class TouchController : MonoBehaviour {
 		// One capture slot per finger id; finger ids at or above the array size are ignored.
 		capturedTouchObjects = new GameObject[enableMultiTouch ? MAX_CONCURRENT_TOUCHES : 1];
 		Input.multiTouchEnabled = enableMultiTouch;
+		previousEnableMultiTouch = enableMultiTouch;
 
 		graphicRaycaster = FindObjectOfType<GraphicRaycaster>();
 
@@ -115,8 +116,8 @@ public class TouchController : MonoBehaviour {
 		if (fingerCount > 0) {
 			for (int i = 0; i < fingerCount; i++) {
 				Touch touch = Input.GetTouch(i);
-				// Cancelled touches are skipped here, so the Canceled branch in HandleTouch is not
-				// reached from this loop.
+				// A cancelled touch does not count as a touch, but is still handled below, so the
+				// object it captured hears of it.
 				bool touchContinues = (touch.phase != TouchPhase.Canceled);
 				// Filter out touches that are beyond our maximum for concurrent touches
 				if (touch.fingerId >= capturedTouchObjects.Length) {
@@ -127,7 +128,7 @@ public class TouchController : MonoBehaviour {
 				if (!_hasTouch && touchContinues) {
 					_hasTouch = true;
 				}
-				if (touchContinues) {
+				if (touchContinues || touch.phase == TouchPhase.Canceled) {
 					HandleTouch(touch);
 				}
 			}
@@ -228,8 +229,9 @@ public class TouchController : MonoBehaviour {
 	private void HandleTouch(Touch touch) {
 		Vector3 tPos = touch.position;
 
-		// A touch over UI is dropped here before any receiver or default handler sees it.
-		if (canvasConsumeTouch && DidPressCanvas(tPos) && !alwaysExecDefaultHandler) {
+		// A touch over UI is dropped here before any receiver or default handler sees it, unless
+		// it ends there: the end still reaches what it began on.
+		if (canvasConsumeTouch && DidPressCanvas(tPos) && !alwaysExecDefaultHandler && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) {
 			return;
 		}
 
@@ -363,7 +365,8 @@ public class TouchController : MonoBehaviour {
 	private void HandleClick(int btn) {
 		Vector3 tPos = Input.mousePosition;
 
-		if (canvasConsumeTouch && DidPressCanvas(tPos) && !alwaysExecDefaultHandler) {
+		// As for touches, a release over UI still reaches what the press began on.
+		if (canvasConsumeTouch && DidPressCanvas(tPos) && !alwaysExecDefaultHandler && !Input.GetMouseButtonUp(btn)) {
 			return;
 		}
 
@@ -423,20 +426,17 @@ public class TouchController : MonoBehaviour {
 		for (int id = 0; id < capturedTouchObjects.Length; id++) {
 			if (capturedTouchObjects[id] != null) {
 				TouchData tData;
-				// Cancel data uses the mouse if held, otherwise the touch at this index.
+				// Cancel data uses the mouse if held, otherwise the live touch of this finger (none:
+				// a zero position).
 				if (Input.GetMouseButton(0)) {
 					tData = BuildTouchData(Input.mousePosition, (Input.mousePosition - lastTPos), id);
 				} else {
-					// If we try to reference something that doesn't exist here, break out
-					if (id >= Input.touchCount) {
-						// Stops once the index passes the number of live touches, so later
-						// captured slots get no cancel.
-						break;
-					}
-					Touch touch = Input.GetTouch(id);
-					tData = BuildTouchData(touch.position, touch.deltaPosition, touch.fingerId);
+					Touch touch = Input.touches.FirstOrDefault(t => t.fingerId == id);
+					tData = BuildTouchData(touch.position, touch.deltaPosition, id);
 				}
 				SendTouchEvent(capturedTouchObjects[id], capturedTouchObjects[id], onTouchCancelledMessage, tData);
+				// Cancelled, so a touch after re-enabling begins afresh.
+				capturedTouchObjects[id] = null;
 			}
 		}
 		foreach (BaseTouchReceiver touchReceiver in registrants.collection) {

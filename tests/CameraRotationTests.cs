@@ -11,18 +11,22 @@ public class CameraRotationTests
 	CameraRotation rotation;
 	readonly List<string> events = new List<string>();
 
-	void Scene()
+	/// <summary>Pup select's arc, or (sceneArc false) the component's own default arc, -90 to 90.</summary>
+	void Scene(int pups = 6, bool sceneArc = true)
 	{
 		FreshGame.Start();
 		Host.RegisterScene("Rotation", () =>
 		{
 			Build.Touch();
 			rotation = Build.MainCamera("Camera", new Vector3(0, 1, 0)).gameObject.AddComponent<CameraRotation>();
-			rotation.startAngle = 20;
-			rotation.endAngle = 170;
+			if (sceneArc)
+			{
+				rotation.startAngle = 20;
+				rotation.endAngle = 170;
+			}
 			rotation.rotationSpeed = 60;
-			rotation.targets = new Transform[6];
-			for (int i = 0; i < 6; i++)
+			rotation.targets = new Transform[pups];
+			for (int i = 0; i < pups; i++)
 				rotation.targets[i] = Build.Object("Pup" + i).transform;
 			rotation.targetSelected += i => events.Add("selected " + i);
 			rotation.targetSnapCompleted += i => events.Add("snapped " + i);
@@ -101,5 +105,24 @@ public class CameraRotationTests
 		Swipe(600, 15, 3);
 		Assert.Empty(events);
 		Assert.Equal(170, Angle, 3);
+	}
+
+	[Fact]
+	public void TheDefaultArcAcrossZeroReachesTheTargetsBelowZeroAndSwipesAcrossIt()
+	{
+		// Five targets 45 degrees apart from -90 (read back as 270).
+		Scene(5, false);
+		rotation.SnapTo(0);
+		Assert.True(Host.RunUntil(() => !rotation.IsSnapping, 5));
+		Assert.Equal(270, Angle, 3);
+		Swipe(900, -200, 2);
+		Assert.Equal(315, Angle, 3);
+		// On to 0, then a slow drag below it snaps back there, and a swipe goes on past it.
+		Swipe(900, -200, 2);
+		Swipe(300, 200, 20);
+		Swipe(900, -200, 2);
+		Assert.Equal(45, Angle, 3);
+		Assert.Equal(new[] { "selected 0", "snapped 0", "deselected", "selected 1", "snapped 1", "deselected", "selected 2", "snapped 2",
+			"deselected", "selected 2", "snapped 2", "deselected", "selected 3", "snapped 3" }, events);
 	}
 }

@@ -44,6 +44,20 @@ public class PupSelectTests : GameTest
 	}
 
 	[Fact]
+	public void AnIntroEndedByItsClipBeforeItsTimeCompletesOnce()
+	{
+		Play.Scene(() => { });
+		ApplicationModel.CurrentProfile = new UserProfile(1);
+		GameObject intro = Object.Instantiate(Resources.Load<GameObject>(PrefabsPupPad.AirPatrollerIntroPath));
+		int completed = 0;
+		intro.GetComponent<AirPatrollerIntroController>().IntroCompleteEvent = () => completed++;
+		Play.Run("wait 5");
+		intro.GetComponent<AirPatroller>().OnIntroComplete();
+		Play.Run("wait 10");
+		Assert.Equal(1, completed);
+	}
+
+	[Fact]
 	public void AfterALevelTheLevelSelectRevealsItsNewBadgesAndSpecialAndOpensTheNextLevelWhichPlaysWithoutThePad()
 	{
 		List<string> lines = Flight.ToPupSelect();

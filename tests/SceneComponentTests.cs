@@ -68,6 +68,29 @@ public class SceneComponentTests : GameTest
 		Assert.Equal(0.5f, vignette.color.a);
 		Play.Run("wait 1.1");
 		Assert.Equal(4, progress.localPosition.y);
+
+		// A shape prepared again is rendered through the force-load camera once more.
+		Object.FindObjectOfType<GestureShapeSpawner>().InitGestureShape();
+		Assert.True(forceLoad.GetComponent<Camera>().enabled);
+		Play.Run("wait 0.1");
+		Assert.Equal(2, forceLoad.transform.childCount);
+		Assert.False(forceLoad.enabled || forceLoad.GetComponent<Camera>().enabled);
+	}
+
+	[Fact]
+	public void AContinuousJiggleSpinsOnFromTheObjectsOwnStartingTurn()
+	{
+		TheJiggler2 clouds = null;
+		Play.Scene(() =>
+		{
+			clouds = Build.Add<TheJiggler2>("Clouds");
+			clouds.transform.localEulerAngles = new Vector3(0, 0, 30);
+			clouds.rotation = clouds.continuous = true;
+			clouds.RotSpeed = new Vector3(0, 0, 0.5f);
+		});
+		Play.Run("wait 2");
+		// 0.5 x 10 degrees a second from 30, for the 2.2 s since the scene started.
+		Assert.Equal(41, clouds.transform.localEulerAngles.z, 0.5f);
 	}
 
 	[Fact]

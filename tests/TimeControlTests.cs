@@ -45,7 +45,7 @@ public class TimeControlTests
 	}
 
 	[Fact]
-	public void WhatAppearsWhileTimeIsSlowedStartsSlowedAndFollowsLaterChanges()
+	public void WhatAppearsWhileTimeIsSlowedStartsSlowedWithinItsBoundsAndFollowsLaterChanges()
 	{
 		Scene();
 		TimeControl.GlobalTime = 0.3f;
@@ -57,5 +57,15 @@ public class TimeControlTests
 		Host.Frame();
 		Assert.Equal(1, late.speed);
 		Assert.Equal(1, dog.speed);
+
+		// Sparkles made while time is stopped start at their minimum, as those already there are.
+		GameObject prefab = Host.Prefab("Sparkles");
+		prefab.AddComponent<ParticleSystem>();
+		prefab.AddComponent<ParticleSystemTimeController>().minTime = 0.2f;
+		TimeControl.GlobalTime = 0;
+		Host.Frame();
+		ParticleSystem made = Object.Instantiate(prefab).GetComponent<ParticleSystem>();
+		Assert.Equal(0.2f, made.playbackSpeed);
+		Assert.Equal(0.2f, sparkles.playbackSpeed);
 	}
 }
