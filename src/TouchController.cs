@@ -365,8 +365,8 @@ public class TouchController : MonoBehaviour {
 	private void HandleClick(int btn) {
 		Vector3 tPos = Input.mousePosition;
 
-		// As for touches, a release over UI still reaches what the press began on.
-		if (canvasConsumeTouch && DidPressCanvas(tPos) && !alwaysExecDefaultHandler && !Input.GetMouseButtonUp(btn)) {
+		// A release over UI still reaches the object the press captured.
+		if (canvasConsumeTouch && DidPressCanvas(tPos) && !alwaysExecDefaultHandler && !(Input.GetMouseButtonUp(btn) && capturedTouchObjects[0] != null)) {
 			return;
 		}
 
