@@ -47,7 +47,7 @@ public class FloorMeshGenerator : MonoBehaviour
 
 		while(lastPos < entireFloorLength)
 		{
-			float entireLength = entireFloorLength - lastPos;
+			float remainingLength = entireFloorLength - lastPos;
 
 			FloorSegment floor = new FloorSegment();
 			floor.verts = new Vector3[4];
@@ -64,7 +64,7 @@ public class FloorMeshGenerator : MonoBehaviour
 			
 			// The last tile is clipped to the remaining length instead of overrunning
 			// entireFloorLength.
-			origin.z += (entireLength - tileLength) > 0 ? tileLength : entireLength;
+			origin.z += (remainingLength - tileLength) > 0 ? tileLength : remainingLength;
 			
 			floor.verts[2] = origin;
 			floor.verts[2].x -= width / 2;

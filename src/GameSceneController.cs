@@ -97,7 +97,7 @@ public class GameSceneController : SceneController
         // The dog must exist before Start, because Start and InitProgressUi use dog and
         // levelManager.
         SpawnDog();
-        InitLevelMananger();
+        InitLevelManager();
 
         // reset score
         ApplicationModel.Score = 0;
@@ -123,11 +123,11 @@ public class GameSceneController : SceneController
                 break;
         } 
 
-        List<int> achievementIndex = ApplicationModel.CurrentProfile.GetAchievementIndexesForPup(ApplicationModel.CurrentPup);
+        List<int> achievementIndexes = ApplicationModel.CurrentProfile.GetAchievementIndexesForPup(ApplicationModel.CurrentPup);
 
         // Indexes 0 and 1 of the pup's achievements are treated as the two score badges.
-        firstScoreBadgeCollected = achievementIndex.Contains(0);
-        secondScoreBadgeCollected = achievementIndex.Contains(1);
+        firstScoreBadgeCollected = achievementIndexes.Contains(0);
+        secondScoreBadgeCollected = achievementIndexes.Contains(1);
 
         cameraTransition = ApplicationModel.PupSelectToGameTransitionObject;
         if (cameraTransition != null)
@@ -280,16 +280,16 @@ public class GameSceneController : SceneController
         dogPhysicsController = FindObjectOfType<DogPhysicsController>();
     }
 
-    void InitLevelMananger()
+    void InitLevelManager()
     {
         // The gradient mesh is built only for the volcano environment, and only if one is present.
         if (ApplicationModel.CurrentEnvironment == LevelEnvironment.VOLCANO)
         {
-            GradientClear gc = FindObjectOfType<GradientClear>();
+            GradientClear gradientClear = FindObjectOfType<GradientClear>();
 
-            if (gc != null)
+            if (gradientClear != null)
             {
-                gc.ConstructGradientMesh();
+                gradientClear.ConstructGradientMesh();
             }
         }
 

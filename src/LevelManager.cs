@@ -96,15 +96,15 @@ public class LevelManager : MonoBehaviour
 		}
 
 		int goldenBoneLevel = levelCollection.GetGoldenBoneLevelForPup(ApplicationModel.CurrentPup);
-		int randomLevelWithPickupPaths = -1;
+		int randomSegmentWithPickupPaths = -1;
 		// The golden bone goes on one random segment that has pickup paths; a level with no such
 		// segment gets none.
 		if (ApplicationModel.currentLevel == goldenBoneLevel && levelDef.SegmentsWithPickupPaths.Length > 0) // We want to spawn a golden bone on this level
 		{
-			randomLevelWithPickupPaths = levelDef.SegmentsWithPickupPaths[UnityEngine.Random.Range(0, levelDef.SegmentsWithPickupPaths.Length)];
+			randomSegmentWithPickupPaths = levelDef.SegmentsWithPickupPaths[UnityEngine.Random.Range(0, levelDef.SegmentsWithPickupPaths.Length)];
 		}
 
-		SpawnLevelSegments(levelDef, levelSkin, randomLevelWithPickupPaths);
+		SpawnLevelSegments(levelDef, levelSkin, randomSegmentWithPickupPaths);
 
 		// Without a skin the level keeps its placeholders and gets no sky object, skybox or fog.
 		if (levelSkin == null)
@@ -112,8 +112,8 @@ public class LevelManager : MonoBehaviour
 
 		if (levelSkin.cameraLevelObjectPrefab != null)
 		{
-			GameObject obj = Instantiate(levelSkin.cameraLevelObjectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-			obj.transform.SetParent(cameraLevelObjectTransform, false);
+			GameObject cameraLevelObject = Instantiate(levelSkin.cameraLevelObjectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			cameraLevelObject.transform.SetParent(cameraLevelObjectTransform, false);
 		}
 
 		if (levelSkin.skybox != null)

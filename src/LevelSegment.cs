@@ -26,7 +26,7 @@ public class LevelSegment : MonoBehaviour
 	}
 
 	#region Public Methods
-	private bool objectsInstansiated = false;
+	private bool objectsInstantiated = false;
 	private bool mirror = false;
 	/// <summary>
 	/// Every call overwrites mirror, but objects are instantiated only once. In edit mode the flag
@@ -35,14 +35,14 @@ public class LevelSegment : MonoBehaviour
 	public void InstantiateComponents(bool mirror = false)
 	{
 		this.mirror = mirror;
-		if (objectsInstansiated == false)
+		if (objectsInstantiated == false)
 		{
 			if (Application.isPlaying)
 			{
 				if (!bonePrefab && levelSkin != null)
 					bonePrefab = (GameObject)UnityEngine.Resources.Load("bone_" + levelSkin.name);
 
-				objectsInstansiated = true;
+				objectsInstantiated = true;
 			}
 
 			InstantiateLevelObjects();
