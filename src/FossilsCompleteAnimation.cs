@@ -29,9 +29,9 @@ public class FossilsCompleteAnimation : MonoBehaviour
 	{
         float fadeDelay = 0.5f;
         float itweenTime = 0.5f;
-        foreach (GameObject gm in fadeObjects)
+        foreach (GameObject fadeObject in fadeObjects)
         {
-            gm.SetActive(false);
+            fadeObject.SetActive(false);
         }
 
         foreach (TransformAnimationPair taPair in thingsToMove)

@@ -117,9 +117,9 @@ public class GestureShape : MonoBehaviour
         {
             // Only the mouse position is used; on touch devices Unity mirrors the first touch into
             // it.
-            Vector3 touchVector3 = renderCam.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 touchWorldPoint = renderCam.ScreenToWorldPoint(Input.mousePosition);
 
-            RaycastHit[] raycasts = Physics.RaycastAll(touchVector3, renderCam.transform.forward, 1000.0f, layerMask);
+            RaycastHit[] raycasts = Physics.RaycastAll(touchWorldPoint, renderCam.transform.forward, 1000.0f, layerMask);
             if (raycasts != null && raycasts.Length > 0)
             {
                 foreach (RaycastHit rayHit in raycasts)
@@ -223,10 +223,10 @@ public class GestureShape : MonoBehaviour
                 continue;
 
             // interpolate between vertices
-            int tempI = Mathf.FloorToInt(i / 2.0f) * 2;
+            int pairStart = Mathf.FloorToInt(i / 2.0f) * 2;
 
             // if this is the first point, bail out
-            if (tempI == 0)
+            if (pairStart == 0)
             {
                 vertices.Clear();
                 uvs.Clear();
@@ -237,7 +237,7 @@ public class GestureShape : MonoBehaviour
             // find the index for the triangle data
             for (int j = 0; j < indexes.Count; j++)
             {
-                if (indexes[j] == tempI)
+                if (indexes[j] == pairStart)
                 {
                     // if this is the first index, then clear the list entirely
                     if (j == 0)
@@ -256,23 +256,23 @@ public class GestureShape : MonoBehaviour
                 }
             }
 
-            float minVal = uvs[tempI - 1].x * 100.0f;
-            float maxVal = uvs[tempI].x * 100.0f;
+            float minVal = uvs[pairStart - 1].x * 100.0f;
+            float maxVal = uvs[pairStart].x * 100.0f;
             // Fraction of the way from the previous pair to this one; progress 45 between U values
             // of 40 and 50 gives 0.5.
             float lerpPoint = (_currentPercentage - minVal) / (maxVal - minVal);
 
-            Vector3 newVertex1 = Vector3.Lerp(vertices[tempI - 2], vertices[tempI], lerpPoint);
-            Vector3 newVertex2 = Vector3.Lerp(vertices[tempI - 1], vertices[tempI + 1], lerpPoint);
+            Vector3 newVertex1 = Vector3.Lerp(vertices[pairStart - 2], vertices[pairStart], lerpPoint);
+            Vector3 newVertex2 = Vector3.Lerp(vertices[pairStart - 1], vertices[pairStart + 1], lerpPoint);
 
-            vertices.RemoveRange(tempI, vertices.Count - tempI);
+            vertices.RemoveRange(pairStart, vertices.Count - pairStart);
             vertices.Add(newVertex1);
             vertices.Add(newVertex2);
 
-            Vector2 newUV1 = Vector2.Lerp(uvs[tempI - 2], uvs[tempI], lerpPoint);
-            Vector2 newUV2 = Vector2.Lerp(uvs[tempI - 1], uvs[tempI + 1], lerpPoint);
+            Vector2 newUV1 = Vector2.Lerp(uvs[pairStart - 2], uvs[pairStart], lerpPoint);
+            Vector2 newUV2 = Vector2.Lerp(uvs[pairStart - 1], uvs[pairStart + 1], lerpPoint);
 
-            uvs.RemoveRange(tempI, uvs.Count - tempI);
+            uvs.RemoveRange(pairStart, uvs.Count - pairStart);
             uvs.Add(newUV1);
             uvs.Add(newUV2);
 
@@ -280,13 +280,13 @@ public class GestureShape : MonoBehaviour
             progressTransform.position = displayMesh.transform.TransformPoint((newVertex1 + newVertex2) / 2.0f);
 
             // add the new triangle data
-            indexes.Add(tempI - 1);
-            indexes.Add(tempI);
-            indexes.Add(tempI - 2);
+            indexes.Add(pairStart - 1);
+            indexes.Add(pairStart);
+            indexes.Add(pairStart - 2);
 
-            indexes.Add(tempI + 1);
-            indexes.Add(tempI);
-            indexes.Add(tempI - 1);
+            indexes.Add(pairStart + 1);
+            indexes.Add(pairStart);
+            indexes.Add(pairStart - 1);
             break;
         }
 

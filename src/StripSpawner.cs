@@ -25,12 +25,12 @@ public class StripSpawner : MonoBehaviour {
 
             Vector3 moveDir = spawnPos;
 
-	        BoostStrip s = Instantiate(strip).GetComponent<BoostStrip>();
-	        s.transform.position = transform.position + spawnPos;
-            s.gameObject.transform.parent = transform;
+	        BoostStrip newStrip = Instantiate(strip).GetComponent<BoostStrip>();
+	        newStrip.transform.position = transform.position + spawnPos;
+            newStrip.gameObject.transform.parent = transform;
                 
 	        // Each strip travels outward along its own offset, ten times as far.
-	        s.destination = s.transform.position + (moveDir * 10);
+	        newStrip.destination = newStrip.transform.position + (moveDir * 10);
 
 	        elapsedTimeCounter = 0;
 	    }

@@ -63,10 +63,10 @@ public class TrackBuilder : MonoBehaviour
 
 		// The touch mesh is always built with one sample per point; the inspector value is put
 		// back afterwards.
-		int pointSmoothnessCache = samplesPerPoint;
+		int savedSamplesPerPoint = samplesPerPoint;
 		samplesPerPoint = 1;
 		ConstructMesh(touchMeshNodes);
-		samplesPerPoint = pointSmoothnessCache;
+		samplesPerPoint = savedSamplesPerPoint;
 	}
 
 	private void ConstructMesh(List<TrackWaypoint> meshWaypoints)
