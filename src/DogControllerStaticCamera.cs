@@ -74,8 +74,7 @@ public class DogControllerStaticCamera : MonoBehaviour {
 		currentMovementPos.x = transform.position.x;
 		currentMovementPos.y = transform.position.y;
 
-        ContactPoint[] contacts = collision.contacts;
-        foreach(ContactPoint contact in contacts)
+        foreach(ContactPoint contact in collision.contacts)
         {
             if (contact.thisCollider.tag.Equals("LeftWing"))
             {
@@ -134,8 +133,7 @@ public class DogControllerStaticCamera : MonoBehaviour {
         currentMovementPos.x = transform.position.x;
         currentMovementPos.y = transform.position.y;
 
-        ContactPoint[] contactPoints = collisionInfo.contacts;
-        foreach (ContactPoint point in contactPoints)
+        foreach (ContactPoint point in collisionInfo.contacts)
         {
             if (point.thisCollider.tag.Equals("LeftWing"))
             {

@@ -124,7 +124,7 @@ public class FloorMeshGenerator : MonoBehaviour
 
 			// Indices are local to each segment, so they are offset by the number of vertices
 			// already added.
-			startingIndex += segments[i].verts.Length;;
+			startingIndex += segments[i].verts.Length;
 		}
 		
 		mesh.Clear();

@@ -23,7 +23,7 @@ public class GestureShapeSpawner : MonoBehaviour
         int randomIndex = UnityEngine.Random.Range(0, gestureShapePrefabs.Length);
         GameObject prefab = Resources.Load<GameObject>(gestureShapePrefabs[randomIndex]);
 
-        gestureShapeInstance = (GameObject)Instantiate(prefab);
+        gestureShapeInstance = Instantiate(prefab);
 
         gestureShapeInstance.transform.parent = transform;
         gestureShapeInstance.transform.localPosition = Vector3.zero;

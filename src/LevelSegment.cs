@@ -167,11 +167,11 @@ public class LevelSegment : MonoBehaviour
 				// Only the last pickup of the chosen path becomes the golden bone.
 				if(spawnGoldenBone && j == pickupPathContainingGoldenBone && i == pickupPath.pickupCount - 1)
 				{
-					orb = GameObject.Instantiate(goldenBonePrefab) as GameObject;
+					orb = GameObject.Instantiate(goldenBonePrefab);
 				}
 				else
 				{
-					orb = GameObject.Instantiate(bonePrefab) as GameObject; 
+					orb = GameObject.Instantiate(bonePrefab);
 				}
 
 				orb.transform.position = mirror ? new Vector3(position.x*-1, position.y, position.z) : position;

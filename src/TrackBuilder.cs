@@ -92,12 +92,12 @@ public class TrackBuilder : MonoBehaviour
 		// Builds one more sample than the segment count, so the last sample reaches percentage 1.
 		for (int i = 0; i < points.Count * samplesPerPoint + 1; i++)
 		{
-			vertices.Add(GetPointOnPath(ref rightPoints, (float)i / (float)(points.Count * samplesPerPoint)));
-			vertices.Add(GetPointOnPath(ref leftPoints, (float)i / (float)(points.Count * samplesPerPoint)));
+			vertices.Add(GetPointOnPath(ref rightPoints, (float)i / (points.Count * samplesPerPoint)));
+			vertices.Add(GetPointOnPath(ref leftPoints, (float)i / (points.Count * samplesPerPoint)));
 
 			if(i != 0)
 			{
-				Vector3 newCentrePoint = GetPointOnPath(ref centrePoints, (float)i / (float)(points.Count * samplesPerPoint));
+				Vector3 newCentrePoint = GetPointOnPath(ref centrePoints, (float)i / (points.Count * samplesPerPoint));
 				// U is the arc length so far divided by the total, so it runs from 0 to 1 evenly
 				// along the centre line.
 				minUVX += Vector3.Magnitude(newCentrePoint - previousCentrePoint) / totalMagnitude;
@@ -190,7 +190,7 @@ public class TrackBuilder : MonoBehaviour
 
 		for (int i = 1; i < points.Count * samplesPerPoint + 1; i++)
 		{
-			Vector3 newPoint = GetPointOnPath(ref path, (float)i / (float)(points.Count * samplesPerPoint));
+			Vector3 newPoint = GetPointOnPath(ref path, (float)i / (points.Count * samplesPerPoint));
 			totalMagnitude += Vector3.Magnitude(newPoint - lastPoint);
 			lastPoint = newPoint;
 		}

@@ -36,9 +36,9 @@ public class TrackWaypoint
 			float pitchRadians = 0.01745329f * angleRoll;
 			float yawRadians = 0.01745329f * angleYaw;
 
-            Vector3 normalizedPosition = new Vector3((float)(Mathf.Cos(pitchRadians) * Mathf.Sin(yawRadians)),
-                (float)Mathf.Sin(pitchRadians),
-                (float)(Mathf.Cos(pitchRadians) * Mathf.Cos(yawRadians)));
+            Vector3 normalizedPosition = new Vector3(Mathf.Cos(pitchRadians) * Mathf.Sin(yawRadians),
+                Mathf.Sin(pitchRadians),
+                Mathf.Cos(pitchRadians) * Mathf.Cos(yawRadians));
             // Left lies along the unit direction, right along its opposite, each scaled by its own
             // distance.
             Vector3 leftPoint = origin + normalizedPosition * distanceLeft;
@@ -53,9 +53,9 @@ public class TrackWaypoint
 			float pitchRadians = 0.01745329f * angleRoll;
 			float yawRadians = 0.01745329f * angleYaw;
 
-			Vector3 normalizedPosition = new Vector3((float)(Mathf.Cos(pitchRadians) * Mathf.Sin(yawRadians)),
-				(float)Mathf.Sin(pitchRadians),
-				(float)(Mathf.Cos(pitchRadians) * Mathf.Cos(yawRadians)));
+			Vector3 normalizedPosition = new Vector3(Mathf.Cos(pitchRadians) * Mathf.Sin(yawRadians),
+				Mathf.Sin(pitchRadians),
+				Mathf.Cos(pitchRadians) * Mathf.Cos(yawRadians));
 			Vector3 rightPoint = origin - normalizedPosition * distanceRight;
 			return rightPoint;
 		}
