@@ -172,7 +172,7 @@ public class DogController : MonoBehaviour
         if (!isCutscene)
         {
             // Horizontal catch-up is slower than vertical; both scale with TimeControl.GlobalTime.
-            newDogPos.x = Mathf.Lerp(newDogPos.x, currentMovementPos.x, Time.deltaTime * TimeControl.GlobalTime * 2f);
+            newDogPos.x = Mathf.Lerp(newDogPos.x, currentMovementPos.x, Time.deltaTime * TimeControl.GlobalTime * movementSmoothing);
             newDogPos.y = Mathf.Lerp(newDogPos.y, currentMovementPos.y, Time.deltaTime * TimeControl.GlobalTime * 5.05263158f);
         }
 
