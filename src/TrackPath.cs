@@ -17,8 +17,7 @@ public class TrackPath : MonoBehaviour
 
 	public TrackPathData GetPathData(Vector3 point)
 	{
-		TrackPathData data = new TrackPathData();
-		return data;
+		return new TrackPathData();
 	}
 
 	/// <summary>

@@ -41,8 +41,7 @@ public class TrackWaypoint
                 Mathf.Cos(pitchRadians) * Mathf.Cos(yawRadians));
             // Left lies along the unit direction, right along its opposite, each scaled by its own
             // distance.
-            Vector3 leftPoint = origin + normalizedPosition * distanceLeft;
-			return leftPoint;
+            return origin + normalizedPosition * distanceLeft;
 		}
 	}
 
@@ -56,8 +55,7 @@ public class TrackWaypoint
 			Vector3 normalizedPosition = new Vector3(Mathf.Cos(pitchRadians) * Mathf.Sin(yawRadians),
 				Mathf.Sin(pitchRadians),
 				Mathf.Cos(pitchRadians) * Mathf.Cos(yawRadians));
-			Vector3 rightPoint = origin - normalizedPosition * distanceRight;
-			return rightPoint;
+			return origin - normalizedPosition * distanceRight;
 		}
 	}
 }
