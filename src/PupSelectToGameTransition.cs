@@ -27,9 +27,9 @@ public class PupSelectToGameTransition : MonoBehaviour
 		cam = GetComponentInChildren<Camera>();
 	}
 
-	public void AddGameObject(GameObject obj)
+	public void AddGameObject(GameObject child)
 	{
-		obj.transform.parent = base.gameObject.transform;
+		child.transform.parent = base.gameObject.transform;
 	}
 
 	public void PrepareForSceneTransition(Vector3 position, Quaternion rotation, float fov)
@@ -45,12 +45,12 @@ public class PupSelectToGameTransition : MonoBehaviour
 		base.gameObject.SetActive(false);
 	}
 
-	public void PrepareForCameraTransition(Camera _camera)
+	public void PrepareForCameraTransition(Camera camera)
 	{
-		cam = _camera;
-		Transform transform = cam.transform;
-		transform.position = initialPosition;
-		transform.rotation = initialRotation;
+		cam = camera;
+		Transform camTransform = cam.transform;
+		camTransform.position = initialPosition;
+		camTransform.rotation = initialRotation;
 		cam.fov = initialFov;
 		base.gameObject.SetActive(true);
 	}
@@ -59,32 +59,31 @@ public class PupSelectToGameTransition : MonoBehaviour
 	/// Two 2 s stages: first the camera moves to the target x and z at its current height and
 	/// pitch, then, after a 2 s delay, to the final pose while the FOV tweens to 57.6.
 	/// </summary>
-	public void TransitionToCamera(Action _callback = null)
+	public void TransitionToCamera(Action onComplete = null)
 	{
-		callback = _callback;
+		callback = onComplete;
 		Vector3 position = cam.transform.position;
 		Vector3 eulerAngles = cam.transform.rotation.eulerAngles;
-		Vector3 vector = new Vector3(0f, 3.67f, 1.88f);
-		Vector3 vector2 = new Vector3(17.5423f, 0f, 0f);
-		Vector3 vector3 = new Vector3(eulerAngles.x, vector2.y, vector2.z);
-		Vector3 position2 = new Vector3(vector.x, position.y, vector.z);
-		float num = 2f;
-		Hashtable args = iTween.Hash("time", num, "easeType", iTween.EaseType.easeInOutQuad, "rotation", vector3, "position", position2);
-		iTween.RotateTo(cam.gameObject, args);
-		iTween.MoveTo(cam.gameObject, args);
-		float num2 = num * 1f;
-		Hashtable args2 = iTween.Hash("time", num, "delay", num2, "easeType", iTween.EaseType.easeInOutQuad, "rotation", vector2, "position", vector);
-		iTween.MoveTo(cam.gameObject, args2);
-		iTween.RotateTo(cam.gameObject, args2);
-		// The keys are added after MoveTo and RotateTo have taken args2, so only ValueTo sees the
-		// FOV keys.
-		args2.Add("from", cam.fieldOfView);
-		args2.Add("to", 57.6);
-		args2.Add("onUpdate", "TweenCameraFOVUpdateCallback");
-		args2.Add("onUpdateTarget", base.gameObject);
-		args2.Add("onComplete", "TweenCameraOnComplete");
-		args2.Add("onCompleteTarget", base.gameObject);
-		iTween.ValueTo(base.gameObject, args2);
+		Vector3 finalPosition = new Vector3(0f, 3.67f, 1.88f);
+		Vector3 finalRotation = new Vector3(17.5423f, 0f, 0f);
+		Vector3 firstRotation = new Vector3(eulerAngles.x, finalRotation.y, finalRotation.z);
+		Vector3 firstPosition = new Vector3(finalPosition.x, position.y, finalPosition.z);
+		float stageTime = 2f;
+		Hashtable firstStage = iTween.Hash("time", stageTime, "easeType", iTween.EaseType.easeInOutQuad, "rotation", firstRotation, "position", firstPosition);
+		iTween.RotateTo(cam.gameObject, firstStage);
+		iTween.MoveTo(cam.gameObject, firstStage);
+		Hashtable secondStage = iTween.Hash("time", stageTime, "delay", stageTime, "easeType", iTween.EaseType.easeInOutQuad, "rotation", finalRotation, "position", finalPosition);
+		iTween.MoveTo(cam.gameObject, secondStage);
+		iTween.RotateTo(cam.gameObject, secondStage);
+		// The keys are added after MoveTo and RotateTo have taken secondStage, so only ValueTo sees
+		// the FOV keys.
+		secondStage.Add("from", cam.fieldOfView);
+		secondStage.Add("to", 57.6);
+		secondStage.Add("onUpdate", "TweenCameraFOVUpdateCallback");
+		secondStage.Add("onUpdateTarget", base.gameObject);
+		secondStage.Add("onComplete", "TweenCameraOnComplete");
+		secondStage.Add("onCompleteTarget", base.gameObject);
+		iTween.ValueTo(base.gameObject, secondStage);
 	}
 
 	private void TweenCameraFOVUpdateCallback(float fov)
