@@ -29,7 +29,7 @@ public class PupSelectToGameTransition : MonoBehaviour
 
 	public void AddGameObject(GameObject child)
 	{
-		child.transform.parent = base.gameObject.transform;
+		child.transform.parent = gameObject.transform;
 	}
 
 	public void PrepareForSceneTransition(Vector3 position, Quaternion rotation, float fov)
@@ -37,12 +37,12 @@ public class PupSelectToGameTransition : MonoBehaviour
 		initialPosition = position;
 		initialRotation = rotation;
 		initialFov = fov;
-		base.transform.parent = null;
+		transform.parent = null;
 		// Detached from its parent so DontDestroyOnLoad applies to it; kept inactive until
 		// PrepareForCameraTransition.
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 		ApplicationModel.PupSelectToGameTransitionObject = this;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void PrepareForCameraTransition(Camera camera)
@@ -52,7 +52,7 @@ public class PupSelectToGameTransition : MonoBehaviour
 		camTransform.position = initialPosition;
 		camTransform.rotation = initialRotation;
 		cam.fov = initialFov;
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -80,10 +80,10 @@ public class PupSelectToGameTransition : MonoBehaviour
 		secondStage.Add("from", cam.fieldOfView);
 		secondStage.Add("to", 57.6);
 		secondStage.Add("onUpdate", "TweenCameraFOVUpdateCallback");
-		secondStage.Add("onUpdateTarget", base.gameObject);
+		secondStage.Add("onUpdateTarget", gameObject);
 		secondStage.Add("onComplete", "TweenCameraOnComplete");
-		secondStage.Add("onCompleteTarget", base.gameObject);
-		iTween.ValueTo(base.gameObject, secondStage);
+		secondStage.Add("onCompleteTarget", gameObject);
+		iTween.ValueTo(gameObject, secondStage);
 	}
 
 	private void TweenCameraFOVUpdateCallback(float fov)
