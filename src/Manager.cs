@@ -20,18 +20,18 @@ public class Manager<T> {
 		collection = null;
 	}
 
-	public bool Register(T obj) {
+	public bool Register(T item) {
 		// Duplicates are refused and reported as false.
-		if (!collection.Contains(obj)) {
-			collection.Add(obj);
+		if (!collection.Contains(item)) {
+			collection.Add(item);
 			numRegistrants++;
 			return true;
 		}
 		return false;
 	}
 
-	public bool Unregister(T obj) {
-		int index = collection.IndexOf(obj);
+	public bool Unregister(T item) {
+		int index = collection.IndexOf(item);
 		if (index != -1) {
 			collection.RemoveAt(index);
 			numRegistrants--;
@@ -44,7 +44,7 @@ public class Manager<T> {
 		return collection[idx];
 	}
 
-	public bool Contains(T obj) {
-		return collection.Contains(obj);
+	public bool Contains(T item) {
+		return collection.Contains(item);
 	}
 }

@@ -46,16 +46,16 @@ public class TouchController : MonoBehaviour {
 	private GraphicRaycaster graphicRaycaster;
 
 	#region Registration API
-	public bool Register(BaseTouchReceiver obj) {
-		return registrants.Register(obj);
+	public bool Register(BaseTouchReceiver receiver) {
+		return registrants.Register(receiver);
 	}
 
-	public bool Unregister(BaseTouchReceiver obj) {
-		return registrants.Unregister(obj);
+	public bool Unregister(BaseTouchReceiver receiver) {
+		return registrants.Unregister(receiver);
 	}
 
-	public bool IsRegistered(BaseTouchReceiver obj) {
-		return registrants.Contains(obj);
+	public bool IsRegistered(BaseTouchReceiver receiver) {
+		return registrants.Contains(receiver);
 	}
 	#endregion
 
@@ -90,9 +90,9 @@ public class TouchController : MonoBehaviour {
 		graphicRaycaster = FindObjectOfType<GraphicRaycaster>();
 
 		BaseTouchReceiver[] objectList = FindObjectsOfType<BaseTouchReceiver>();
-		foreach (BaseTouchReceiver brect in objectList) {
-			if (!IsRegistered(brect)) {
-				Register(brect);
+		foreach (BaseTouchReceiver receiver in objectList) {
+			if (!IsRegistered(receiver)) {
+				Register(receiver);
 			}
 		}
 		// Touches are ignored for 0.1 s after Awake.
