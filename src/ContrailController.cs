@@ -55,7 +55,7 @@ public class ContrailController : MonoBehaviour {
 	{
 		StopTrail();
 		
-		currentContrail = (Instantiate(contrailPrefab) as GameObject).GetComponent<TrailRenderer>();
+		currentContrail = Instantiate(contrailPrefab).GetComponent<TrailRenderer>();
 		currentContrail.transform.parent = this.transform;
 		currentContrail.transform.localPosition = Vector3.zero;
 	}
@@ -83,7 +83,7 @@ public class ContrailController : MonoBehaviour {
 		// A copy of the material, so fading this trail leaves the shared material untouched; the
 		// renderer's own copy it replaces, and later the copy itself, are destroyed.
 		Material rendererCopy = r.material;
-		r.material = Instantiate(rendererCopy) as Material;
+		r.material = Instantiate(rendererCopy);
 		Destroy(rendererCopy);
 		Color initialCol = r.material.color;
 		
