@@ -113,7 +113,7 @@ public static class GameScenes
 		Camera uiCamera;
 		Transform ui = GameBuild.UI(new Vector3(1000, 0, 0), out uiCamera);
 
-		Camera main = Build.MainCamera("Main Camera", new Vector3(0, 3.67f, 1.88f), 57.3f);
+		Camera main = Build.MainCamera("Main Camera", new Vector3(0, 3.67f, 1.88f), FollowCam.normalFOV);
 		main.transform.rotation = Quaternion.Euler(17.5423f, 0, 0);
 		FollowCam follow = main.gameObject.AddComponent<FollowCam>();
 		RadialBlur blur = main.gameObject.AddComponent<RadialBlur>();
