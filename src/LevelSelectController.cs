@@ -66,11 +66,11 @@ public class LevelSelectController : PupPadScreen {
 		else
 		{
 	        // Only level 0's result feeds the intro voice-over.
-	        bool levelCompeleted = levelDataList[0].SpecialObjectCollected;
+	        bool levelCompleted = levelDataList[0].SpecialObjectCollected;
 
 	        List<object> additionalInfo = new List<object>();
 	        additionalInfo.Add("LevelCompleted");
-	        additionalInfo.Add(levelCompeleted);
+	        additionalInfo.Add(levelCompleted);
 	        additionalInfo.Add(ApplicationModel.CurrentEnvironment.ToString().ToLower());
 	        additionalInfo.Add(true);
 	        additionalInfo.Add(new TimedAction(delegate(){

@@ -16,7 +16,7 @@ public class LocaleDownloaderSceneController : SceneController
     /// <summary>
     /// Kept for the retry, because switchToLanguage reverts to the current locale on failure.
     /// </summary>
-    protected string failedLangugage = string.Empty;
+    protected string failedLanguage = string.Empty;
     private bool localeDownloaded = false;
     private bool downloadInProgress = false;
     
@@ -42,7 +42,7 @@ public class LocaleDownloaderSceneController : SceneController
     public void OnDownloadFailed () {
         Debug.Log("Download FAILED!");
 
-        failedLangugage = switchToLanguage;
+        failedLanguage = switchToLanguage;
         // Reverting here keeps the language buttons' IsCurrent in step with the active locale.
         switchToLanguage = LocalisationManager.CurrentLocale;
         progressBar.Reset();
@@ -99,8 +99,8 @@ public class LocaleDownloaderSceneController : SceneController
         if(hasFocus && downloadFailed && Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
         {
             downloadFailed = false;
-            switchToLanguage = failedLangugage;
-            StartCoroutine(LocalisationManager.LoadCurrentLocale("ProfileSelectScene", () => { OnLocaleLoaded(failedLangugage); }, () => { OnDownloadStarted(failedLangugage); }, () => { OnDownloadFailed(); }, failedLangugage, true));
+            switchToLanguage = failedLanguage;
+            StartCoroutine(LocalisationManager.LoadCurrentLocale("ProfileSelectScene", () => { OnLocaleLoaded(failedLanguage); }, () => { OnDownloadStarted(failedLanguage); }, () => { OnDownloadFailed(); }, failedLanguage, true));
 
         }
         
@@ -109,7 +109,7 @@ public class LocaleDownloaderSceneController : SceneController
 
     protected IEnumerator ConnectionCheck()
     {
-        if(downloadFailed && !string.IsNullOrEmpty(failedLangugage))
+        if(downloadFailed && !string.IsNullOrEmpty(failedLanguage))
         {
             // Polls every 3 seconds, each time in a new coroutine. Polling stops once
             // downloadFailed is cleared.
@@ -118,8 +118,8 @@ public class LocaleDownloaderSceneController : SceneController
             if(Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
             {
                 downloadFailed = false;
-                switchToLanguage = failedLangugage;
-                StartCoroutine(LocalisationManager.LoadCurrentLocale("ProfileSelectScene", () => { OnLocaleLoaded(failedLangugage); }, () => { OnDownloadStarted(failedLangugage); }, () => { OnDownloadFailed(); }, failedLangugage, true));
+                switchToLanguage = failedLanguage;
+                StartCoroutine(LocalisationManager.LoadCurrentLocale("ProfileSelectScene", () => { OnLocaleLoaded(failedLanguage); }, () => { OnDownloadStarted(failedLanguage); }, () => { OnDownloadFailed(); }, failedLanguage, true));
             }
             else
             {
