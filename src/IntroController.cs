@@ -128,25 +128,25 @@ public class IntroController : MonoBehaviour
 
 				// Keeps the original camera-to-player offset in x and y, but tracks the player's
 				// current z since the player is moving forward again.
-				Vector3 camXYAxisBeforeLerp = initialPlayerPosition - initialCameraPosition;
-				Vector3 difference = initialPlayerPosition - camXYAxisBeforeLerp;
-				difference.z = player.transform.position.z - camXYAxisBeforeLerp.z;
+				Vector3 cameraToPlayer = initialPlayerPosition - initialCameraPosition;
+				Vector3 cameraTarget = initialPlayerPosition - cameraToPlayer;
+				cameraTarget.z = player.transform.position.z - cameraToPlayer.z;
 
-				gameCamera.transform.position = Vector3.Lerp(transitionCameraPosition, difference, EasingUtility.QuadInOut(timer, transitionDuration));
-				Vector3 tempTargetPlayerPos = initialPlayerPosition;
-				tempTargetPlayerPos.z = player.transform.position.z;
+				gameCamera.transform.position = Vector3.Lerp(transitionCameraPosition, cameraTarget, EasingUtility.QuadInOut(timer, transitionDuration));
+				Vector3 playerTarget = initialPlayerPosition;
+				playerTarget.z = player.transform.position.z;
 				// The player's ease starts 0.25 seconds after the camera's, so the state lasts
 				// transitionDuration plus that delay.
-				player.transform.position = Vector3.Lerp(transitionPlayerPosition, tempTargetPlayerPos, EasingUtility.QuadInOut(timer - playerTransitionDelay, transitionDuration));
+				player.transform.position = Vector3.Lerp(transitionPlayerPosition, playerTarget, EasingUtility.QuadInOut(timer - playerTransitionDelay, transitionDuration));
 
 				// The follow camera is started with the current z gap to the player so it takes
 				// over without a jump.
-				float timeOffset = (player.transform.position.z - gameCamera.transform.position.z);
+				float followDistance = (player.transform.position.z - gameCamera.transform.position.z);
 
 				if(timer >= transitionDuration + playerTransitionDelay)
 				{
 					player.IsCutscene = false;
-					gameCamera.StartFollow(timeOffset);
+					gameCamera.StartFollow(followDistance);
 					Destroy(airPatroller.gameObject);
 					timer = 0.0f;
 
