@@ -21,11 +21,11 @@ public class AchievementScreenController : PupPadScreen {
 		
 		DeviceBackButtonManager.AllowBackButtonExecute = true;
 		
-		tk2dSpriteSwitcher[] sSwitchers = base.gameObject.GetComponentsInChildren<tk2dSpriteSwitcher>();
+		tk2dSpriteSwitcher[] spriteSwitchers = base.gameObject.GetComponentsInChildren<tk2dSpriteSwitcher>();
 		
-		foreach(tk2dSpriteSwitcher sSwitch in sSwitchers)
+		foreach(tk2dSpriteSwitcher spriteSwitcher in spriteSwitchers)
 		{
-			sSwitch.spriteID = (int)ApplicationModel.CurrentPup;
+			spriteSwitcher.spriteID = (int)ApplicationModel.CurrentPup;
 		}
 		
 		// lock all

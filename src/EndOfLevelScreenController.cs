@@ -37,11 +37,11 @@ public class EndOfLevelScreenController : MonoBehaviour {
 		int specialCollectableTotal = scoreDatas.Where(lsd=>lsd.SpecialObjectCollected).Count();
 		// True when this level's run just collected its object, so the last one is shown animating
 		// in.
-		bool sodc = ApplicationModel.CachedProgress != null && ApplicationModel.CachedProgress.SpecialObjectCollected;
+		bool newSpecialCollected = ApplicationModel.CachedProgress != null && ApplicationModel.CachedProgress.SpecialObjectCollected;
 		
 		if(sceneController != null)
 		{
-			if(sodc)
+			if(newSpecialCollected)
 			{
 				// Shows one fewer first, then adds the new one after 1 s; with a total of 3, items
 				// 0-1 show, then item 2 animates.
@@ -313,10 +313,10 @@ public class EndOfLevelScreenController : MonoBehaviour {
 		
 		this.UpdateComplete();
 		
-		FossilsCompleteAnimation fAnimation = this.GetComponent<FossilsCompleteAnimation>();
-		if(fAnimation != null)
+		FossilsCompleteAnimation completeAnimation = this.GetComponent<FossilsCompleteAnimation>();
+		if(completeAnimation != null)
 		{
-			fAnimation.Play();	
+			completeAnimation.Play();	
 		}
 	}
 	

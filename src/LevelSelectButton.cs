@@ -236,11 +236,11 @@ public class LevelSelectButton : MonoBehaviour
 	{
 		// Includes the special item as well as every badge under this tile.
 		var progressObjects = GetComponentsInChildren<ProgressIndicator>();
-		foreach (var obj in progressObjects)
+		foreach (var progressObject in progressObjects)
 		{
-			var spriteColours = obj.emptySprite.color;
+			var spriteColours = progressObject.emptySprite.color;
 			spriteColours.a = alpha;
-			obj.emptySprite.color = spriteColours;
+			progressObject.emptySprite.color = spriteColours;
 		}
 	}
 

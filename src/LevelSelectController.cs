@@ -107,7 +107,7 @@ public class LevelSelectController : PupPadScreen {
 
 			var btn = buttons[i];
 			btn.LevelIndex = i;
-			btn.ButtonColour = colours.Single(obj => obj.puppy == ApplicationModel.CurrentPup).colours;
+			btn.ButtonColour = colours.Single(scheme => scheme.puppy == ApplicationModel.CurrentPup).colours;
 
 			// Set before the check below, so the first incomplete level stays clickable and only
 			// levels after it lock.
@@ -126,7 +126,7 @@ public class LevelSelectController : PupPadScreen {
 			}
 
 			//this is the gimmick image at the end of the level
-			btn.SetSpecialObjectTexture( specialObjectTexturesByPuppy.Single(obj => obj.puppy == ApplicationModel.CurrentPup).texture);
+			btn.SetSpecialObjectTexture( specialObjectTexturesByPuppy.Single(entry => entry.puppy == ApplicationModel.CurrentPup).texture);
 			btn.specialCollected = levelData.SpecialObjectCollected;
 
 			//number of the level
@@ -140,7 +140,7 @@ public class LevelSelectController : PupPadScreen {
 			for(var j=0; j<btn.BadgesInLevel; j++)
 			{
 				var badgeType = badgeDataAsset.levelBadges[j];
-				btn.setBadgeType(j, badgeType, badgeTexturesByType.Single(bttvo => bttvo.badgeType == badgeType).texture );
+				btn.setBadgeType(j, badgeType, badgeTexturesByType.Single(entry => entry.badgeType == badgeType).texture );
 			}
 			
 			//hide and reveal the progress the player has made already this visit
