@@ -77,7 +77,7 @@ public class IntroController : MonoBehaviour
 			airPatrollerSFX.FadeTo(1.0f, 2.0f);
 		}
 
-		doorController.OpenDoor(2.0f);
+		doorController.OpenDoor(doorDuration);
 	}
 
 	protected void Awake()
