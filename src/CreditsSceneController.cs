@@ -66,7 +66,7 @@ public class NamesGenerator : MonoBehaviour
 
         for(int i = 0; i < credits.Count; i++)
         {
-            GameObject newCreditGO = Instantiate (creditGO) as GameObject;
+            GameObject newCreditGO = Instantiate (creditGO);
             newCreditGO.name = credits[i].title;
 
             newCreditGO.GetComponent <UnityEngine.UI.Text> ().text = credits [i].title;
@@ -82,7 +82,7 @@ public class NamesGenerator : MonoBehaviour
 
             for(int j = 0; j < credits[i].names.Count; j++)
             {
-                GameObject newNameGO = Instantiate (nameGO) as GameObject;
+                GameObject newNameGO = Instantiate (nameGO);
                 newNameGO.name = credits [i].names [j];
 
                 newNameGO.GetComponent <UnityEngine.UI.Text> ().text = credits [i].names [j];

@@ -14,11 +14,7 @@ public class GameLoadingPupPadSceneController : LoadingSceneController
     /// </summary>
     public override void Start()
     {
-        int number = -1;
-
-        number = (int)ApplicationModel.CurrentPup;
-
-        pupPad.Show(number, false);
+        pupPad.Show((int)ApplicationModel.CurrentPup, false);
     }
 
     public void Update()
