@@ -61,14 +61,14 @@ public class PupSelectSceneController : SceneController
 		cameraController.onTargetDeselected += OnTargetDeselected;
 		// Every camera target must carry a PupSelectButton with an animator child, since these
 		// arrays are indexed by target index throughout the class.
-		int num = cameraController.targets.Length;
-		pupButtons = new PupSelectButton[num];
-		animators = new Animator[num];
-		pupsByButtonIndex = new Puppy[num];
-		for (int i = 0; i < num; i++)
+		int targetCount = cameraController.targets.Length;
+		pupButtons = new PupSelectButton[targetCount];
+		animators = new Animator[targetCount];
+		pupsByButtonIndex = new Puppy[targetCount];
+		for (int i = 0; i < targetCount; i++)
 		{
-			Transform transform = cameraController.targets[i];
-			pupButtons[i] = transform.GetComponent<PupSelectButton>();
+			Transform target = cameraController.targets[i];
+			pupButtons[i] = target.GetComponent<PupSelectButton>();
 			pupsByButtonIndex[i] = pupButtons[i].puppy;
 			animators[i] = pupButtons[i].GetComponentInChildren<Animator>();
 			// Starts every pup with its talk layer off; talking clips raise it to 1 and their
@@ -106,20 +106,20 @@ public class PupSelectSceneController : SceneController
 			BadgeCollectableType.ForwardRoll,
 			BadgeCollectableType.Loop
 		};
-		foreach (Puppy value in Enum.GetValues(typeof(Puppy)))
+		foreach (Puppy pup in Enum.GetValues(typeof(Puppy)))
 		{
-			if (value != Puppy.NONE)
+			if (pup != Puppy.NONE)
 			{
-				ApplicationModel.CurrentPup = value;
-				List<BadgeCollectableType> list = badgeDataDEBUG.GetBadgeDataForPup(ApplicationModel.CurrentPup).levelBadges.ToList();
+				ApplicationModel.CurrentPup = pup;
+				List<BadgeCollectableType> levelBadges = badgeDataDEBUG.GetBadgeDataForPup(ApplicationModel.CurrentPup).levelBadges.ToList();
 				ApplicationModel.currentLevel = 0;
-				ApplicationModel.SaveProgress(list.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
+				ApplicationModel.SaveProgress(levelBadges.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
 				ApplicationModel.currentLevel = 1;
-				ApplicationModel.SaveProgress(list.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
+				ApplicationModel.SaveProgress(levelBadges.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
 				ApplicationModel.currentLevel = 2;
-				ApplicationModel.SaveProgress(list.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
+				ApplicationModel.SaveProgress(levelBadges.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
 				ApplicationModel.currentLevel = 3;
-				ApplicationModel.SaveProgress(list.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
+				ApplicationModel.SaveProgress(levelBadges.Take(ApplicationModel.currentLevel + 1).ToList(), true, false, achievementTargets.achievementTargets);
 				ApplicationModel.currentLevel = 4;
 				ApplicationModel.SaveProgress(null, false, false, achievementTargets.achievementTargets);
 			}
@@ -256,11 +256,11 @@ public class PupSelectSceneController : SceneController
 		pupPad.Show(-1, true);
 		pupPad.contentHidden += delegate
 		{
-			Camera main = Camera.main;
+			Camera mainCamera = Camera.main;
 			// Skipped, as AddGameObject above, when no transition object was found.
 			if (pupSelectToGameTransition != null)
 			{
-				pupSelectToGameTransition.PrepareForSceneTransition(main.transform.position, main.transform.rotation, main.fov);
+				pupSelectToGameTransition.PrepareForSceneTransition(mainCamera.transform.position, mainCamera.transform.rotation, mainCamera.fov);
 			}
 			// On level 0 with specials still uncollected, the loading pup-pad scene goes first;
 			// otherwise gameplay loads directly.
@@ -288,16 +288,16 @@ public class PupSelectSceneController : SceneController
 		// already-selected pup confirms it.
 		if (!pupPad.IsVisible)
 		{
-			int num = Array.IndexOf(pupButtons, pupSelectButton);
+			int tappedIndex = Array.IndexOf(pupButtons, pupSelectButton);
 			if (!cameraController.IsSnapping)
 			{
-				if (num == selectedPupIndex)
+				if (tappedIndex == selectedPupIndex)
 				{
 					ConfirmPup();
 				}
 				else
 				{
-					cameraController.SnapTo(num, false);
+					cameraController.SnapTo(tappedIndex, false);
 				}
 			}
 		}
@@ -329,18 +329,18 @@ public class PupSelectSceneController : SceneController
 			{
 				// Pairs each pup with a neighbour: even index plus 1, odd index minus 1. At index
 				// 2 the camera points to 2.5 and pup 3 dances too.
-				float num = ((selectedPupIndex % 2 != 0) ? (-1) : 1);
-				int num2 = selectedPupIndex + Mathf.RoundToInt(num);
-				cameraController.PointToFloat((float)selectedPupIndex + num / 2f);
+				float partnerOffset = ((selectedPupIndex % 2 != 0) ? (-1) : 1);
+				int partnerIndex = selectedPupIndex + Mathf.RoundToInt(partnerOffset);
+				cameraController.PointToFloat((float)selectedPupIndex + partnerOffset / 2f);
 				animators[selectedPupIndex].SetTrigger("boogie");
-				AnimationUtility.PlayAnimationUsingTriggerWithCallback(animators[num2], "boogie", "boogie", OnBoogieComplete, this);
+				AnimationUtility.PlayAnimationUsingTriggerWithCallback(animators[partnerIndex], "boogie", "boogie", OnBoogieComplete, this);
 			});
 		}
-		List<object> list = new List<object>();
+		List<object> args = new List<object>();
 		ApplicationModel.CurrentPup = pupsByButtonIndex[selectedPupIndex];
-		list.Add(pupsByButtonIndex[selectedPupIndex].ToString().ToLower());
-		list.Add(true);
-		AudioManager.Play("OnCompleteGame", 10, list.ToArray());
+		args.Add(pupsByButtonIndex[selectedPupIndex].ToString().ToLower());
+		args.Add(true);
+		AudioManager.Play("OnCompleteGame", 10, args.ToArray());
 		float volume = PersistentMenuMusic.GetVolume();
 		PersistentMenuMusic.ChangeVolume(0f);
 		// Menu music is muted during the boogie track and restored to its earlier volume when the
@@ -465,31 +465,31 @@ public class PupSelectSceneController : SceneController
 	private void DoIntroPan()
 	{
 		DisableTouch();
-		Camera main = Camera.main;
+		Camera mainCamera = Camera.main;
 		// Levels the pitch so the pan sweeps horizontally.
-		main.transform.LookAt(panFromTarget);
-		Vector3 eulerAngles = main.transform.rotation.eulerAngles;
+		mainCamera.transform.LookAt(panFromTarget);
+		Vector3 eulerAngles = mainCamera.transform.rotation.eulerAngles;
 		eulerAngles.x = 0f;
-		main.transform.rotation = Quaternion.Euler(eulerAngles);
-		GameObject gameObject = new GameObject();
-		gameObject.transform.position = panToTarget.transform.position;
-		gameObject.transform.rotation = panToTarget.transform.rotation;
-		Vector3 position = gameObject.transform.position;
+		mainCamera.transform.rotation = Quaternion.Euler(eulerAngles);
+		GameObject lookTarget = new GameObject();
+		lookTarget.transform.position = panToTarget.transform.position;
+		lookTarget.transform.rotation = panToTarget.transform.rotation;
+		Vector3 position = lookTarget.transform.position;
 		// The temporary look target is put at camera height to keep the pan level.
-		position.y = main.transform.position.y;
-		gameObject.transform.position = position;
-		iTween.LookTo(cameraController.gameObject, iTween.Hash("lookTarget", gameObject.transform, "time", panDuration, "easeType", "easeInOutSine", "onUpdate", "OnPanUpdate", "onUpdateTarget", base.gameObject, "name", "introPan"));
+		position.y = mainCamera.transform.position.y;
+		lookTarget.transform.position = position;
+		iTween.LookTo(cameraController.gameObject, iTween.Hash("lookTarget", lookTarget.transform, "time", panDuration, "easeType", "easeInOutSine", "onUpdate", "OnPanUpdate", "onUpdateTarget", base.gameObject, "name", "introPan"));
 		ShowRyder();
 		AudioManager.Play("OnPanIntro", 5, new TimedAction(onPanIntroVOComplete));
 	}
 
 	private void OnPanUpdate()
 	{
-		int num = cameraController.findClosestTargetIndex();
-		if (num != selectedPupIndex)
+		int closestIndex = cameraController.findClosestTargetIndex();
+		if (closestIndex != selectedPupIndex)
 		{
-			SelectPup(num);
-			SpotlightOn(num);
+			SelectPup(closestIndex);
+			SpotlightOn(closestIndex);
 		}
 	}
 
