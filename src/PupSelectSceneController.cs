@@ -98,14 +98,6 @@ public class PupSelectSceneController : SceneController
 	{
 		GameData.ClearGameData();
 		ApplicationModel.CurrentProfile = new UserProfile(ApplicationModel.CurrentProfile.Id);
-		List<BadgeCollectableType> source = new List<BadgeCollectableType>
-		{
-			BadgeCollectableType.Boost,
-			BadgeCollectableType.Spin,
-			BadgeCollectableType.BarrelRoll,
-			BadgeCollectableType.ForwardRoll,
-			BadgeCollectableType.Loop
-		};
 		foreach (Puppy pup in Enum.GetValues(typeof(Puppy)))
 		{
 			if (pup != Puppy.NONE)
@@ -331,7 +323,7 @@ public class PupSelectSceneController : SceneController
 				// 2 the camera points to 2.5 and pup 3 dances too.
 				float partnerOffset = ((selectedPupIndex % 2 != 0) ? (-1) : 1);
 				int partnerIndex = selectedPupIndex + Mathf.RoundToInt(partnerOffset);
-				cameraController.PointToFloat((float)selectedPupIndex + partnerOffset / 2f);
+				cameraController.PointToFloat(selectedPupIndex + partnerOffset / 2f);
 				animators[selectedPupIndex].SetTrigger("boogie");
 				AnimationUtility.PlayAnimationUsingTriggerWithCallback(animators[partnerIndex], "boogie", "boogie", OnBoogieComplete, this);
 			});
@@ -504,7 +496,7 @@ public class PupSelectSceneController : SceneController
 		for (int i = 0; i < animators.Length; i++)
 		{
 			int index = i;
-			Utility.PerformAction(this, 0.2f * (float)i, delegate
+			Utility.PerformAction(this, 0.2f * i, delegate
 			{
 				PlayPupExcited(index);
 			});
@@ -566,8 +558,7 @@ public class PupSelectSceneController : SceneController
 		// so calls should alternate.
 		InteractionEnabled = true;
 		cameraController.enableTouch();
-		PupSelectButton[] array = pupButtons;
-		foreach (PupSelectButton pupSelectButton in array)
+		foreach (PupSelectButton pupSelectButton in pupButtons)
 		{
 			pupSelectButton.onTapped += OnPupTapped;
 		}
@@ -576,8 +567,7 @@ public class PupSelectSceneController : SceneController
 	private void DisableTouch()
 	{
 		cameraController.disableTouch();
-		PupSelectButton[] array = pupButtons;
-		foreach (PupSelectButton pupSelectButton in array)
+		foreach (PupSelectButton pupSelectButton in pupButtons)
 		{
 			pupSelectButton.onTapped -= OnPupTapped;
 		}
