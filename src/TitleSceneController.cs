@@ -191,27 +191,27 @@ public class TitleSceneController : LocaleDownloaderSceneController
 	public override void OnLocaleLoaded(string language)
 	{
 		base.OnLocaleLoaded(language);
-		// Scales up by 10% over 0.25 s, then back after t seconds; the original scale is captured
+		// Scales up by 10% over 0.25 s, then back after holdTime seconds; the original scale is captured
 		// before tweening.
-		Action<GameObject, float> highlight = delegate(GameObject g, float t)
+		Action<GameObject, float> highlight = delegate(GameObject target, float holdTime)
 		{
-			Vector3 scale = g.transform.localScale;
-			iTween.ScaleTo(g, scale * 1.1f, 0.25f);
-			Utility.PerformAction(this, t, delegate(GameObject g2)
+			Vector3 scale = target.transform.localScale;
+			iTween.ScaleTo(target, scale * 1.1f, 0.25f);
+			Utility.PerformAction(this, holdTime, delegate(GameObject scaledTarget)
 			{
-				iTween.ScaleTo(g2, scale, 0.25f);
-			}, g, "scale");
+				iTween.ScaleTo(scaledTarget, scale, 0.25f);
+			}, target, "scale");
 		};
-		List<object> list = new List<object>();
-		list.Add(new TimedAction(delegate
+		List<object> args = new List<object>();
+		args.Add(new TimedAction(delegate
 		{
 			highlight(playButton, 0.5f);
 		}, 0.5f, "PressPlay_" + language));
-		list.Add(new TimedAction(delegate
+		args.Add(new TimedAction(delegate
 		{
 			AudioManager.TimeoutEnabled = true;
 		}));
-		AudioManager.Play("OnEnter_" + language, 10, list.ToArray());
+		AudioManager.Play("OnEnter_" + language, 10, args.ToArray());
 		AudioTimeoutTrigger timeoutTrigger = AudioManager.GetTimeoutTrigger();
 		timeoutTrigger.timeoutAudioID = "PressPlay_" + language;
 		timeoutTrigger.callbacks.Add(new TimedAction(delegate
