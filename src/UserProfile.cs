@@ -106,7 +106,6 @@ public class UserProfile : DBEntity<UProfile>
 
     public List<LevelScoreData> GetLevelScoreDataForPuppy(Puppy puppyName)
     {
-        int dataId = data.Id;
         PuppyScoreData puppyData = GetPuppyScoreDataForProfile(puppyName);
 
         // Throws if the puppy has no score row, as happens for NONE or a deleted profile.
@@ -118,7 +117,6 @@ public class UserProfile : DBEntity<UProfile>
     public LevelScoreData GetLevelScoreDataForPuppyForLevel(Puppy puppyName, int levelNumber)
     {
         Debug.Log("GetLevelScoreDataForPuppyForLevel : " + puppyName);
-        int dataId = data.Id;
         PuppyScoreData puppyData = GetPuppyScoreDataForProfile(puppyName);
         var levelScoreData = GameData.DB.Find<LevelScoreData>((LevelScoreData l) => l.PuppyScoreDataId == puppyData.Id && l.LevelNumber == levelNumber);
 
