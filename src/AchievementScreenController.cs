@@ -21,7 +21,7 @@ public class AchievementScreenController : PupPadScreen {
 		
 		DeviceBackButtonManager.AllowBackButtonExecute = true;
 		
-		tk2dSpriteSwitcher[] spriteSwitchers = base.gameObject.GetComponentsInChildren<tk2dSpriteSwitcher>();
+		tk2dSpriteSwitcher[] spriteSwitchers = gameObject.GetComponentsInChildren<tk2dSpriteSwitcher>();
 		
 		foreach(tk2dSpriteSwitcher spriteSwitcher in spriteSwitchers)
 		{

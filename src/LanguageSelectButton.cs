@@ -6,7 +6,7 @@ public class LanguageSelectButton : UIBaseButton
     protected LanguageSelectSceneController sceneController;
     public void Awake()
     {
-        sceneController = UnityEngine.Object.FindObjectOfType<LanguageSelectSceneController>();
+        sceneController = FindObjectOfType<LanguageSelectSceneController>();
     }
 
     public bool IsCurrent

@@ -54,8 +54,8 @@ public class PupSelectSceneController : SceneController
 	{
 		base.Awake();
 		pupPad.gameObject.SetActive(true);
-		pupSelectToGameTransition = UnityEngine.Object.FindObjectOfType<PupSelectToGameTransition>();
-		cameraController = UnityEngine.Object.FindObjectOfType<CameraRotation>();
+		pupSelectToGameTransition = FindObjectOfType<PupSelectToGameTransition>();
+		cameraController = FindObjectOfType<CameraRotation>();
 		cameraController.targetSelected += OnTargetSelected;
 		cameraController.targetSnapCompleted += OnTargetSnappedTo;
 		cameraController.onTargetDeselected += OnTargetDeselected;
@@ -163,15 +163,15 @@ public class PupSelectSceneController : SceneController
 	/// </summary>
 	private void DoAirPatrollerIntro()
 	{
-		base.gameObject.SetActive(true);
-		GameObject intro = UnityEngine.Object.Instantiate(airPatrollerIntroPrefab.Get());
+		gameObject.SetActive(true);
+		GameObject intro = Instantiate(airPatrollerIntroPrefab.Get());
 		intro.GetComponent<AirPatrollerIntroController>().IntroCompleteEvent = delegate
 		{
-			base.gameObject.SetActive(true);
-			UnityEngine.Object.Destroy(intro);
+			gameObject.SetActive(true);
+			Destroy(intro);
 			DoStart();
 		};
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -202,8 +202,8 @@ public class PupSelectSceneController : SceneController
 
 	public void OnTargetSelected(int index)
 	{
-		UnityEngine.Debug.Log("onTargetSelected : " + index);
-		UnityEngine.Debug.Log("    " + pupsByButtonIndex[index]);
+		Debug.Log("onTargetSelected : " + index);
+		Debug.Log("    " + pupsByButtonIndex[index]);
 		if (index != selectedPupIndex)
 		{
 			SelectPup(index);
@@ -269,13 +269,13 @@ public class PupSelectSceneController : SceneController
 
 	public void OnTargetDeselected()
 	{
-		UnityEngine.Debug.Log("onTargetDeselected");
+		Debug.Log("onTargetDeselected");
 		DeselectPup();
 	}
 
 	public void OnPupTapped(PupSelectButton pupSelectButton)
 	{
-		UnityEngine.Debug.Log("onPupTapped : " + pupSelectButton.puppy);
+		Debug.Log("onPupTapped : " + pupSelectButton.puppy);
 		// Taps are ignored while the pad is open or the camera is snapping; tapping the
 		// already-selected pup confirms it.
 		if (!pupPad.IsVisible)
@@ -383,8 +383,8 @@ public class PupSelectSceneController : SceneController
 	private void ConfirmPup()
 	{
 		ApplicationModel.CurrentPup = pupsByButtonIndex[selectedPupIndex];
-		UnityEngine.Debug.Log("selected pup = " + ApplicationModel.CurrentPup);
-		UnityEngine.Debug.Log("partner pup = " + ApplicationModel.CurrentPartnerPup);
+		Debug.Log("selected pup = " + ApplicationModel.CurrentPup);
+		Debug.Log("partner pup = " + ApplicationModel.CurrentPartnerPup);
 		if (animators[selectedPupIndex] != null)
 		{
 			PlayPupConfirm(ApplicationModel.CurrentPup);
@@ -470,7 +470,7 @@ public class PupSelectSceneController : SceneController
 		// The temporary look target is put at camera height to keep the pan level.
 		position.y = mainCamera.transform.position.y;
 		lookTarget.transform.position = position;
-		iTween.LookTo(cameraController.gameObject, iTween.Hash("lookTarget", lookTarget.transform, "time", panDuration, "easeType", "easeInOutSine", "onUpdate", "OnPanUpdate", "onUpdateTarget", base.gameObject, "name", "introPan"));
+		iTween.LookTo(cameraController.gameObject, iTween.Hash("lookTarget", lookTarget.transform, "time", panDuration, "easeType", "easeInOutSine", "onUpdate", "OnPanUpdate", "onUpdateTarget", gameObject, "name", "introPan"));
 		ShowRyder();
 		AudioManager.Play("OnPanIntro", 5, new TimedAction(onPanIntroVOComplete));
 	}
@@ -505,7 +505,7 @@ public class PupSelectSceneController : SceneController
 
 	private void OnPanComplete()
 	{
-		UnityEngine.Debug.Log("onPanComplete");
+		Debug.Log("onPanComplete");
 		cameraController.onTouchStarted -= StopPan;
 		List<object> args = new List<object>
 		{
@@ -527,7 +527,7 @@ public class PupSelectSceneController : SceneController
 
 	private void PlayPupExcited(int pupIndex, bool isIntro = true)
 	{
-		UnityEngine.Debug.Log("PlayPupExcited : " + pupIndex);
+		Debug.Log("PlayPupExcited : " + pupIndex);
 		Animator pupAnim = animators[pupIndex];
 		pupAnim.SetLayerWeight(pupAnim.GetLayerIndex("talk"), 1f);
 		AudioManager.Play(pupAnim.transform.parent.name.ToLower() + "_excited", 10, new TimedAction(delegate

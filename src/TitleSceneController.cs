@@ -21,7 +21,7 @@ public class TitleSceneController : LocaleDownloaderSceneController
 	public override void Start()
 	{
 		HideObjects(true);
-		UnityEngine.Debug.Log("System Language: " + LocalisationManager.OverrideLocale + " Current Langauge: " + LocalisationManager.CurrentLocale);
+		Debug.Log("System Language: " + LocalisationManager.OverrideLocale + " Current Langauge: " + LocalisationManager.CurrentLocale);
 		// A locale is downloaded only when none is forced and the current one isn't English;
 		// otherwise it counts as loaded at once.
 		if (string.IsNullOrEmpty(LocalisationManager.OverrideLocale) && !LocalisationManager.CurrentLocale.Equals("en"))
