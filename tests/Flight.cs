@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The player's way into pup select and through Chase's levels, for the tests of the hub and level jobs.</summary>
+/// <summary>The player's way into pup select and through Chase's levels, for the tests of the hub and the levels.</summary>
 static class Flight
 {
 	/// <summary>

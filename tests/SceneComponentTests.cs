@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The scenes' helper components where the example's scenes use them. KeyboardTextInput, Draggable and UIOpenUrlButton
-/// are in no scene or prefab (nor added by any code), so no job reaches them.
+/// are in no scene or prefab (nor added by any code), so nothing in the game reaches them.
 /// </summary>
 public class SceneComponentTests : GameTest
 {
