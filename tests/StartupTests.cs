@@ -10,7 +10,7 @@ public class StartupTests
 	public void GrantedPermissionsLeadToTheTitleScreen()
 	{
 		var lines = new List<string>();
-		Player.Start("test-data");
+		Play.Reset();
 		Host.Output = lines.Add;
 		Player.RunScript(new[] { "wait 2" });
 		Assert.Equal("TitleScene", Host.ActiveScene);
@@ -21,7 +21,7 @@ public class StartupTests
 	[Fact]
 	public void RefusedPermissionsCloseTheApp()
 	{
-		Player.Start("test-data");
+		Play.Reset();
 		Player.RunScript(new[] { "permissions refused", "wait 2" });
 		Assert.True(Host.Quit);
 		Assert.NotEqual("TitleScene", Host.ActiveScene);
